@@ -1,0 +1,6 @@
+using Qarth;
+namespace SydaTia.Game {
+    public class LoginPanel : BaseLoginPanel {
+
+    } 
+}

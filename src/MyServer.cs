@@ -1,0 +1,107 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using UnityEngine;
+
+namespace SydaTia.Game
+{
+    public class MyServer : MonoBehaviour
+    {
+        private Socket socket;
+        private byte[] buffer;
+
+        private void Awake()
+        {
+            Application.runInBackground = true;
+        }
+
+        void Start ()
+        {
+            buffer = new byte[1024];
+
+            StartServer();
+        }
+
+        /// <summary>
+        /// 启动服务端
+        /// </summary>
+        public void StartServer()
+        {
+            if (socket != null)
+                return;
+            //创建服务器Socket
+            socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+
+            //绑定端口
+            socket.Bind(new IPEndPoint(IPAddress.Any, 23456));
+
+            //客户端连接的最大数
+            socket.Listen(10);
+
+            socket.BeginAccept(new AsyncCallback(ServerAccept), socket);
+        }
+
+        /// <summary>
+        /// 连接客户端回调
+        /// </summary>
+        /// <param name="ar"></param>
+        private void ServerAccept(IAsyncResult ar)
+        {
+            this.socket = ar.AsyncState as Socket;
+            Socket client = this.socket.EndAccept(ar);
+
+            client.BeginReceive(buffer, 0, buffer.Length, SocketFlags.None, new AsyncCallback(ServerRecive), client);
+
+            this.socket.BeginAccept(new AsyncCallback(ServerAccept), this.socket);
+        }
+
+        /// <summary>
+        /// 接收客户端消息回调
+        /// </summary>
+        /// <param name="ar"></param>
+        private void ServerRecive(IAsyncResult ar)
+        {
+            this.socket = ar.AsyncState as Socket;
+            int length = this.socket.EndReceive(ar);
+
+            string str = "";
+            if (length > 0)
+            {
+                str = Encoding.UTF8.GetString(buffer, 0, length);
+            }
+
+            //取得消息类型
+            short msgType = Int16.Parse(str.Substring(0, 4));
+
+            string msg = str.Substring(4);
+            HandleMsg((ClientMsgType)msgType, msg);
+
+            Debug.LogError("ID:" + msgType + "MSG"+ msg);
+            Debug.LogError("Send:" + str);
+
+            //继续接收客户端消息
+            this.socket.BeginReceive(buffer, 0, buffer.Length, SocketFlags.None, new AsyncCallback(ServerRecive), this.socket);
+        }
+
+        /// <summary>
+        /// 向客户端发送信息
+        /// </summary>
+        /// <param name="msg"></param>
+        void SendMessageToClient(string msg)
+        {
+            byte[] bytes = Encoding.Default.GetBytes(msg);
+
+            this.socket.Send(bytes);
+        }
+
+        void SendMessageToClient(ServerMsgType type, string msg)
+        {
+            SendMessageToClient(string.Format("{0}{1}", type, msg));
+        }
+
+        void HandleMsg(ClientMsgType type,string msg)
+        {
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace SydaTia.Game
+{
+    public class PlayerCollider : MonoBehaviour
+    {
+    }
+}
