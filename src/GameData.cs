@@ -8,6 +8,8 @@ namespace SydaTia.Game
     /// </summary>
     public class GameData : IDataClass
     {
+        public static GameData data { get { return DataClassHandler<GameData>.data; } }
+
         public string lastPlayTimeString;
         public int currentLevel;
 

@@ -43,9 +43,13 @@ namespace UnityEngine
             foreach (var b in Behaviours()) if (Live(b)) Send(b, message, value);
         }
 
+        /// <summary>Raised by Reset, so that services kept in statics start fresh with the scene.</summary>
+        public static event Action resetting;
+
         /// <summary>Clears the scene and the engine's state, as loading a fresh scene would.</summary>
         public static void Reset()
         {
+            resetting?.Invoke();
             foreach (var r in s_Roots.ToList()) DestroyNow(r.gameObject);
             s_Roots.Clear(); s_DestroyQueue.Clear(); s_Delays.Clear(); s_Coroutines.Clear();
             s_Awoken.Clear(); s_Enabled.Clear(); s_Started.Clear(); s_Touching.Clear();
@@ -233,7 +237,7 @@ namespace UnityEngine
         public static void LogError(object m) { Write(LogType.Error, m); }
         public static void LogErrorFormat(string f, params object[] a) { Write(LogType.Error, string.Format(f, a)); }
         public static void LogException(Exception e) { Write(LogType.Exception, e); }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
+        public static void DrawLine(Vector3 a, Vector3 b, Color c, float duration = 0f) { }
         public static void DrawLine(Vector3 a, Vector3 b) { }
         static void Write(LogType type, object m)
         {
@@ -291,7 +295,7 @@ namespace UnityEngine
         public static int sleepTimeout;
     }
 
-    public enum KeyCode { None, Space = 32, Escape = 27, Return = 13, A = 97, D = 100, S = 115, W = 119 }
+    public enum KeyCode { None, Space = 32, Escape = 27, Return = 13, A = 97, D = 100, O = 111, S = 115, W = 119 }
 
     public static class Input
     {

@@ -100,6 +100,7 @@ namespace UnityEngine
             m_IsAsset = asset;
             transform = new RectTransform();
             transform.m_GameObject = this;
+            transform.name = name;
             m_Components.Add(transform);
             if (!asset) Engine.AddRoot(transform);
         }

@@ -1,0 +1,64 @@
+// The start: a console host that does Unity's part and nothing more. It lays out the scene's root
+// objects that the game's code does not create itself, then runs the frame loop in real time at
+// 60 frames a second, for the seconds given as the first argument or until stopped.
+// Save folder: the second argument, else UNITY_SAVE_DIR, else ./save.
+using System;
+using System.Diagnostics;
+using System.Globalization;
+using System.Threading;
+using SydaTia.Game;
+using UnityEngine;
+
+namespace SydaTia.Example
+{
+    public static class Scene
+    {
+        public const float FrameTime = 1f / 60f;
+
+        /// <summary>Lays out the scene as the game's scene file would: level objects, camera, then the loader.</summary>
+        public static void Load(string saveFolder)
+        {
+            Engine.Reset();
+            if (saveFolder != null) Application.persistentDataPath = saveFolder;
+            Root("LevelControl", typeof(LevelControl), typeof(StageControl), typeof(PlayerControl));
+            var cam = Root("GameCamMgr", typeof(GameCamMgr));
+            var camera = new GameObject("Camera", typeof(Camera));
+            camera.transform.SetParent(cam.transform);
+            Root("AppLoader", typeof(AppLoader));
+        }
+
+        static GameObject Root(string name, params Type[] components)
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            foreach (var t in components) go.AddComponent(t);
+            Placeholders.FillTree(go);
+            go.SetActive(true);
+            return go;
+        }
+
+        /// <summary>Runs frames of FrameTime seconds for the given game time.</summary>
+        public static void Run(float seconds)
+        {
+            for (float t = 0; t < seconds; t += FrameTime) Engine.Step(FrameTime);
+        }
+    }
+
+    public static class Program
+    {
+        public static void Main(string[] args)
+        {
+            float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : float.PositiveInfinity;
+            Scene.Load(args.Length > 1 ? args[1] : null);
+            var clock = Stopwatch.StartNew();
+            long frame = 0;
+            while (frame * Scene.FrameTime < seconds)
+            {
+                Engine.Step(Scene.FrameTime);
+                frame++;
+                int wait = (int)(frame * Scene.FrameTime * 1000 - clock.ElapsedMilliseconds);
+                if (wait > 0) Thread.Sleep(wait);
+            }
+        }
+    }
+}
