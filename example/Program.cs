@@ -37,6 +37,16 @@ namespace SydaTia.Example
             return go;
         }
 
+        /// <summary>What a screen would show: the text of every active Text, by object name.</summary>
+        public static string Screen()
+        {
+            var shown = new System.Collections.Generic.List<string>();
+            foreach (var root in Engine.Roots)
+                foreach (var text in root.GetComponentsInChildren<UnityEngine.UI.Text>())
+                    if (!string.IsNullOrEmpty(text.text)) shown.Add(text.name + "=" + text.text);
+            return string.Join("  ", shown);
+        }
+
         /// <summary>Runs frames of FrameTime seconds for the given game time.</summary>
         public static void Run(float seconds)
         {
@@ -56,6 +66,7 @@ namespace SydaTia.Example
             {
                 Engine.Step(Scene.FrameTime);
                 frame++;
+                if (frame % 60 == 0) Console.WriteLine("[screen] " + Scene.Screen());
                 int wait = (int)(frame * Scene.FrameTime * 1000 - clock.ElapsedMilliseconds);
                 if (wait > 0) Thread.Sleep(wait);
             }
