@@ -112,7 +112,6 @@ namespace UnityEngine
             get { return m_ActiveSelf && !m_IsAsset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
         public bool isStatic { get; set; }
-        public Scene scene { get { return new Scene(); } }
 
         public void SetActive(bool value)
         {
@@ -218,5 +217,4 @@ namespace UnityEngine
     public class WaitForSeconds : YieldInstruction { internal float m_Seconds; public WaitForSeconds(float seconds) { m_Seconds = seconds; } }
     public class WaitForEndOfFrame : YieldInstruction { }
 
-    public struct Scene { public string name { get { return "Main"; } } }
 }
