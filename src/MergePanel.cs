@@ -119,6 +119,7 @@ namespace SydaTia.Game
             TSingleton<EventSystem>.S.Register(EventID.OnBoostChange, OnBoostChange);
             TSingleton<EventSystem>.S.Register(EventID.OnBonusChange, OnBonusChange);
             TSingleton<EventSystem>.S.Register(EventID.OnCubeUpgradeSuccess, OnCubeUpgradeSuccess);
+            TSingleton<EventSystem>.S.Register(EventID.OnLevelAdd, (k, p) => { if (TDPlayerLevelTable.GetData(DataClassHandler<GameData>.data.m_PlayerData.level).max_plane < 12) UnlockNextPos(); });
             EasyTouch.On_TouchStart += On_TouchStart;
             EasyTouch.On_TouchDown += On_TouchDown;
             EasyTouch.On_TouchUp += On_TouchUp;

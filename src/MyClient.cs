@@ -47,7 +47,7 @@ namespace SydaTia.Game
 
         void Start()
         {
-            while (true)
+            while (thread != null)
             {
                 if (socketClientState == netState.None)
                     continue;
@@ -90,6 +90,7 @@ namespace SydaTia.Game
             client.SendTimeout = 1000;
             client.ReceiveTimeout = 1000;
             client.NoDelay = true;
+            socketClientState = netState.None;
             try
             {
                 client.BeginConnect(host, port, OnConnect, null);
@@ -280,7 +281,6 @@ namespace SydaTia.Game
         {
             if(thread != null)
             {
-                thread.Abort();
                 thread = null;
             }            
         }

@@ -53,7 +53,7 @@ namespace SydaTia.Game
 
             client.BeginReceive(buffer, 0, buffer.Length, SocketFlags.None, new AsyncCallback(ServerRecive), client);
 
-            this.socket.BeginAccept(new AsyncCallback(ServerAccept), this.socket);
+            ((Socket)ar.AsyncState).BeginAccept(new AsyncCallback(ServerAccept), ar.AsyncState);
         }
 
         /// <summary>
@@ -64,6 +64,8 @@ namespace SydaTia.Game
         {
             this.socket = ar.AsyncState as Socket;
             int length = this.socket.EndReceive(ar);
+            if (length == 0)
+                return;
 
             string str = "";
             if (length > 0)

@@ -84,10 +84,15 @@ namespace SydaTia.Game
 
         public void SaveMesh(int level)
         {
+            File.WriteAllText(System.IO.Path.Combine(Resources.root, "Levels", "LevelMesh_" + level + ".mesh"), MeshFile.Write(hexMexh));
+            Resources.Forget("LevelMesh_" + level);
         }
 
         public void LoadLevel(int level)
         {
+            m_Path = Instantiate(Resources.Load<GameObject>("LevelPath_" + level), transform).GetComponent<Path>();
+            vertices.Clear(); triangles.Clear(); colors.Clear();
+            GetWayPoints();
         }
 
 

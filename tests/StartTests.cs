@@ -66,5 +66,18 @@ namespace SydaTia.Tests
             GameData.data.m_PlayerData.AddDiamond(1);
             Assert.True(PlayerInfoMgr.dataDirtyRecorder.isDirty);
         }
+    
+        [Fact]
+        public void SpendingMoreThanTheBalanceIsRefusedAndChangesNothing()
+        {
+            Game.Start();
+            var player = GameData.data.m_PlayerData;
+            Assert.False(player.AddCoin(-2001));
+            Assert.Equal("2000", player.coinStr);
+            Assert.True(player.AddCoin(-2000));
+            Assert.Equal("0", player.coinStr);
+            Assert.False(player.AddDiamond(-1));
+            Assert.Equal(0, player.diamond);
+        }
     }
 }

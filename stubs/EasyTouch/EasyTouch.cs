@@ -1,7 +1,7 @@
 // Stand-in for EasyTouch (HedgehogTeam.EasyTouch): a plain stand-in. There is no touch screen: the
 // host or a test feeds one finger in with the UI element under it. FeedTouchStart raises
 // On_TouchStart, a hidden "EasyTouch" object's Update raises On_TouchDown every frame while the
-// finger is down, and FeedTouchUp raises On_TouchUp.
+// finger is down, and FeedTouchUp raises On_TouchUp. Engine.Reset drops the handlers.
 using UnityEngine;
 
 namespace HedgehogTeam.EasyTouch
@@ -23,6 +23,7 @@ namespace HedgehogTeam.EasyTouch
         public static event TouchDownHandler On_TouchDown;
         public static event TouchUpHandler On_TouchUp;
 
+        static EasyTouch() { Engine.resetting += () => { On_TouchStart = null; On_TouchDown = null; On_TouchUp = null; }; }
         static EasyTouch s_Instance;
         static bool s_Down;
         static Vector2 s_Position;

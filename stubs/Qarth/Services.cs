@@ -61,6 +61,8 @@ namespace Qarth
     public class AdDisplayer
     {
         public static AdDisplayerBuilder Builder() { return new AdDisplayerBuilder(); }
+        /// <summary>Set by a test: the next ad shown fails (not shown, not rewarded).</summary>
+        public static bool failNext;
 
         public class AdDisplayerBuilder
         {
@@ -74,7 +76,9 @@ namespace Qarth
             public void Show(string tag)
             {
                 Log.i("Ad {0} shown for {1}", m_PlacementID, tag);
-                m_Callback?.Invoke(true, m_PlacementID.StartsWith(adsplace.Reward, StringComparison.Ordinal), false, m_PlacementID);
+                bool ok = !failNext;
+                failNext = false;
+                m_Callback?.Invoke(ok, ok && m_PlacementID.StartsWith(adsplace.Reward, StringComparison.Ordinal), false, m_PlacementID);
             }
         }
     }

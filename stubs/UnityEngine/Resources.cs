@@ -45,7 +45,7 @@ namespace UnityEngine
             s_Index.TryGetValue(System.IO.Path.GetFileName(name), out var path);
             return path;
         }
-        internal static void Forget(string name) { s_Index = null; s_Cache.Remove(name); }
+        public static void Forget(string name) { s_Index = null; s_Cache.Remove(name); }
 
         public static Object Load(string name)
         {
@@ -220,7 +220,7 @@ namespace UnityEngine
 
     public static class Placeholders
     {
-        // A serialized reference that no file gives: a new child holding the field's type.
+        // A serialized reference that no file gives: a new child holding the field's type (live in a scene, unless a script).
         public static void Fill(Component c, int depth)
         {
             if (depth > 2 || c is Transform) return;
@@ -230,7 +230,7 @@ namespace UnityEngine
                 if (!typeof(Object).IsAssignableFrom(ft) || f.GetValue(c) as Object != null || ft.IsAbstract || ft == typeof(Object)) continue;
                 if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
                 {
-                    var go = new GameObject(f.Name, true);
+                    var go = new GameObject(f.Name, true) { m_IsAsset = c.gameObject.m_IsAsset || typeof(MonoBehaviour).IsAssignableFrom(ft) };
                     go.transform.m_Parent = c.transform; c.transform.m_Children.Add(go.transform);
                     var value = ft == typeof(GameObject) ? (Object)go : ft == typeof(Transform) || ft == typeof(RectTransform) ? go.transform : go.AddComponent(ft);
                     f.SetValue(c, value);
@@ -241,11 +241,17 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Fills the blank placeholders of every component under go, as a scene would hold them.</summary>
+        /// <summary>Fills the blank placeholders of every component under go, as a scene would hold them
+        /// (a script reference to a script that the same object holds is that script).</summary>
         public static void FillTree(GameObject go)
         {
             foreach (var t in go.transform.SelfAndDescendants().ToList())
-                foreach (var c in t.gameObject.m_Components.ToList()) Fill(c, 0);
+                foreach (var c in t.gameObject.m_Components.ToList())
+                {
+                    foreach (var f in Serialized.Fields(c.GetType()))
+                        if (typeof(MonoBehaviour).IsAssignableFrom(f.FieldType) && f.GetValue(c) as Object == null && c.GetComponent(f.FieldType) is Component own && own != c) f.SetValue(c, own);
+                    Fill(c, 0);
+                }
         }
     }
 
