@@ -39,7 +39,7 @@ namespace SydaTia.Game
             int currLevelID = TMonoSingleton<LevelControl>.S.m_CurrentLevelID + 1 + levelBase;
             if (currLevelID > 80 + levelBase)
             {
-                currLevelID %= 80;
+                currLevelID = (currLevelID - levelBase - 1) % 80 + 1;
                 currLevelID += levelBase;
             }
 
