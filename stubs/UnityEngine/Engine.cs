@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): the frame loop that a host drives (Engine.Step),
-// MonoBehaviour messages in Unity's order, deferred Destroy, Invoke and coroutines, trigger
+// MonoBehaviour messages in Unity's order, deferred Destroy, coroutines, trigger
 // overlap of box colliders, and the engine's static services (Time, Debug, Application,
 // PlayerPrefs kept in a file, Screen, Input, Random). No rendering.
 using System;
@@ -15,7 +15,6 @@ namespace UnityEngine
     {
         static readonly List<Transform> s_Roots = new List<Transform>();
         static readonly List<Object> s_DestroyQueue = new List<Object>();
-        static readonly List<KeyValuePair<float, Action>> s_Delays = new List<KeyValuePair<float, Action>>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static readonly HashSet<MonoBehaviour> s_Awoken = new HashSet<MonoBehaviour>();
         static readonly HashSet<MonoBehaviour> s_Enabled = new HashSet<MonoBehaviour>();
@@ -23,7 +22,7 @@ namespace UnityEngine
         static readonly HashSet<(Collider, Collider)> s_Touching = new HashSet<(Collider, Collider)>();
         static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
 
-        /// <summary>Runs one frame of dt seconds: triggers, Start, Update, delays, coroutines, LateUpdate, destroys.</summary>
+        /// <summary>Runs one frame of dt seconds: triggers, Start, Update, coroutines, LateUpdate, destroys.</summary>
         public static void Step(float dt)
         {
             Time.Advance(dt);
@@ -31,7 +30,6 @@ namespace UnityEngine
             var behaviours = Behaviours();
             foreach (var b in behaviours) if (Live(b) && !s_Started.Contains(b)) { s_Started.Add(b); Send(b, "Start"); }
             foreach (var b in behaviours) if (Live(b) && s_Started.Contains(b)) Send(b, "Update");
-            RunDelays();
             RunCoroutines();
             foreach (var b in behaviours) if (Live(b) && s_Started.Contains(b)) Send(b, "LateUpdate");
             FlushDestroy();
@@ -51,7 +49,7 @@ namespace UnityEngine
         {
             resetting?.Invoke();
             foreach (var r in s_Roots.ToList()) DestroyNow(r.gameObject);
-            s_Roots.Clear(); s_DestroyQueue.Clear(); s_Delays.Clear(); s_Coroutines.Clear();
+            s_Roots.Clear(); s_DestroyQueue.Clear(); s_Coroutines.Clear();
             s_Awoken.Clear(); s_Enabled.Clear(); s_Started.Clear(); s_Touching.Clear();
             Time.Reset();
         }
@@ -149,15 +147,6 @@ namespace UnityEngine
             c.m_Destroyed = true;
         }
 
-        internal static void Delay(float seconds, Action action)
-        {
-            s_Delays.Add(new KeyValuePair<float, Action>(Time.time + seconds, action));
-        }
-        static void RunDelays()
-        {
-            var due = s_Delays.Where(d => d.Key <= Time.time).ToList();
-            foreach (var d in due) { s_Delays.Remove(d); Guard(d.Value); }
-        }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -166,7 +155,6 @@ namespace UnityEngine
             Advance(c);
             return c;
         }
-        internal static void StopCoroutines(MonoBehaviour owner) { s_Coroutines.RemoveAll(c => c.m_Owner == owner); }
         static void RunCoroutines()
         {
             foreach (var c in s_Coroutines.ToList())
@@ -180,7 +168,6 @@ namespace UnityEngine
             if (c.m_Routine.Current is WaitForSeconds w) c.m_Wait = Time.time + w.m_Seconds;
         }
 
-        internal static void Invoke(Component c, string method, object arg) { Send(c, method, arg); }
 
         static void Send(Component target, string message, object arg = null)
         {
@@ -213,7 +200,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
         public static int frameCount { get; private set; }
@@ -230,12 +216,9 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
         public static void Log(object m) { Write(LogType.Log, m); }
-        public static void LogFormat(string f, params object[] a) { Write(LogType.Log, string.Format(f, a)); }
         public static void LogWarning(object m) { Write(LogType.Warning, m); }
         public static void LogError(object m) { Write(LogType.Error, m); }
-        public static void LogErrorFormat(string f, params object[] a) { Write(LogType.Error, string.Format(f, a)); }
         public static void LogException(Exception e) { Write(LogType.Exception, e); }
         public static void DrawLine(Vector3 a, Vector3 b, Color c, float duration = 0f) { }
         public static void DrawLine(Vector3 a, Vector3 b) { }
@@ -267,17 +250,12 @@ namespace UnityEngine
             }
             set { s_DataPath = value; PlayerPrefs.Reload(); }
         }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string streamingAssetsPath { get { return System.IO.Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
         public static int targetFrameRate = 60;
         public static bool runInBackground;
-        public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
-        public static string version { get { return "1.0.0"; } }
         public static string identifier { get { return "com.sydatia.game"; } }
-        public static void Quit() { }
         internal static void RaiseLog(string text, LogType type)
         {
             logWriter?.WriteLine((type == LogType.Log ? "" : "[" + type + "] ") + text);
@@ -286,7 +264,7 @@ namespace UnityEngine
     }
 
     public static class QualitySettings { public static int vSyncCount; }
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+    public static class SleepTimeout { public const int NeverSleep = -1; }
 
     public static class Screen
     {
@@ -300,11 +278,8 @@ namespace UnityEngine
     public static class Input
     {
         public static bool multiTouchEnabled = true;
-        public static Vector3 mousePosition;
-        public static int touchCount { get { return 0; } }
-        static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
-        public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
-        public static bool GetMouseButton(int b) { return false; }
+        // No keyboard on this host: no key is ever pressed.
+        public static bool GetKeyDown(KeyCode key) { return false; }
     }
 
     public static class Random
@@ -345,13 +320,9 @@ namespace UnityEngine
         }
         internal static void Reload() { s_Values = null; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static int GetInt(string key, int def = 0) { return Values.TryGetValue(key, out var v) && v is int i ? i : def; }
-        public static float GetFloat(string key, float def = 0) { return Values.TryGetValue(key, out var v) && v is float f ? f : def; }
         public static string GetString(string key, string def = "") { return Values.TryGetValue(key, out var v) && v is string s ? s : def; }
         public static void SetInt(string key, int v) { Values[key] = v; Save(); }
-        public static void SetFloat(string key, float v) { Values[key] = v; Save(); }
         public static void SetString(string key, string v) { Values[key] = v ?? ""; Save(); }
         public static void Save()
         {

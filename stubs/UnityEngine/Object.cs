@@ -11,20 +11,11 @@ namespace UnityEngine
 {
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
-    [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Method)] public class ContextMenu : Attribute { public ContextMenu(string name) { } }
 
-    public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52 }
 
     public class Object
     {
         public string name;
-        public HideFlags hideFlags;
         internal bool m_Destroyed;
 
         public int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
@@ -42,28 +33,13 @@ namespace UnityEngine
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_Destroyed; }
 
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t)
-        {
-            if (IsNull(obj)) return;
-            if (t > 0f) Engine.Delay(t, () => Engine.QueueDestroy(obj));
-            else Engine.QueueDestroy(obj);
-        }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
-        public static void DontDestroyOnLoad(Object obj) { }
+        public static void Destroy(Object obj) { if (!IsNull(obj)) Engine.QueueDestroy(obj); }
 
         public static T Instantiate<T>(T original) where T : Object { return Instantiate(original, null, false); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return Instantiate(original, parent, false); }
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
         {
             return (T)Cloner.Clone(original, parent, worldPositionStays);
-        }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T t = Instantiate(original, null, false);
-            Transform tr = t is GameObject g ? g.transform : (t as Component)?.transform;
-            if (tr != null) { tr.position = position; tr.rotation = rotation; }
-            return t;
         }
         public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false); }
         public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, false); }
@@ -72,10 +48,6 @@ namespace UnityEngine
         {
             foreach (var c in Engine.AllComponents()) if (c is T t && c.gameObject.activeInHierarchy) return t;
             return null;
-        }
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            return Engine.AllComponents().OfType<T>().ToArray();
         }
     }
 
@@ -111,7 +83,6 @@ namespace UnityEngine
         {
             get { return m_ActiveSelf && !m_IsAsset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
-        public bool isStatic { get; set; }
 
         public void SetActive(bool value)
         {
@@ -122,14 +93,12 @@ namespace UnityEngine
             if (before != after) Engine.HierarchyActiveChanged(this, after);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
             var c = (Component)Activator.CreateInstance(type, true);
             AttachComponent(c);
-            foreach (RequireComponent _ in type.GetCustomAttributes(typeof(RequireComponent), true)) { }
             if (activeInHierarchy) Engine.Awaken(c);
             return c;
         }
@@ -151,20 +120,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
 
-        public void SendMessage(string method, object value = null) { foreach (var c in m_Components.ToArray()) Engine.Invoke(c, method, value); }
-
-        public static GameObject Find(string name)
-        {
-            foreach (var c in Engine.AllComponents())
-                if (c is Transform t && t.gameObject.name == name && t.gameObject.activeInHierarchy) return t.gameObject;
-            return null;
-        }
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (var c in Engine.AllComponents())
-                if (c is Transform t && t.gameObject.tag == tag && t.gameObject.activeInHierarchy) return t.gameObject;
-            return null;
-        }
     }
 
     public class Component : Object
@@ -173,15 +128,11 @@ namespace UnityEngine
         public GameObject gameObject { get { return m_GameObject; } }
         public Transform transform { get { return m_GameObject.transform; } }
         public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
-        public bool CompareTag(string t) { return m_GameObject.tag == t; }
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return transform.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.GetComponentsInChildren<T>(includeInactive); }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.AddRange(transform.GetComponentsInChildren<T>(includeInactive)); }
         public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
-        public void SendMessage(string method, object value = null) { m_GameObject.SendMessage(method, value); }
     }
 
     public class Behaviour : Component
@@ -202,19 +153,11 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public void Invoke(string method, float time)
-        {
-            Engine.Delay(time, () => { if (this) Engine.Invoke(this, method, null); });
-        }
-        public void CancelInvoke() { }
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class Coroutine { internal IEnumerator m_Routine; internal MonoBehaviour m_Owner; internal float m_Wait; }
     public class YieldInstruction { }
     public class WaitForSeconds : YieldInstruction { internal float m_Seconds; public WaitForSeconds(float seconds) { m_Seconds = seconds; } }
-    public class WaitForEndOfFrame : YieldInstruction { }
 
 }

@@ -37,9 +37,6 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public bool isKinematic;
-        public bool useGravity = true;
-        public Vector3 velocity;
     }
 
     public struct Ray
@@ -123,9 +120,6 @@ namespace UnityEngine
         public Vector3[] normals = new Vector3[0];
         public Vector2[] uv = new Vector2[0];
         public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; colors = new Color[0]; normals = new Vector3[0]; uv = new Vector2[0]; }
-        public void SetVertices(List<Vector3> v) { vertices = v.ToArray(); }
-        public void SetTriangles(List<int> t, int submesh) { triangles = t.ToArray(); }
-        public void SetColors(List<Color> c) { colors = c.ToArray(); }
         /// <summary>Vertex normals: the normalised sum of the face normals of the triangles around each vertex.</summary>
         public void RecalculateNormals()
         {
@@ -139,12 +133,10 @@ namespace UnityEngine
             for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
             normals = n;
         }
-        public void RecalculateBounds() { }
     }
 
     public class MeshFilter : Component
     {
         public Mesh mesh;
-        public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
     }
 }

@@ -77,8 +77,6 @@ namespace UnityEngine
             s_Cache[name] = o;
             return o;
         }
-        public static void UnloadAsset(Object o) { }
-        public static void UnloadUnusedAssets() { }
     }
 
     /// <summary>The mesh file form: { "vertices": [[x,y,z]...], "triangles": [...], "colors": [[r,g,b,a]...] }.</summary>
@@ -249,7 +247,7 @@ namespace UnityEngine
                 foreach (var c in t.gameObject.m_Components.ToList())
                 {
                     foreach (var f in Serialized.Fields(c.GetType()))
-                        if (typeof(MonoBehaviour).IsAssignableFrom(f.FieldType) && f.GetValue(c) as Object == null && c.GetComponent(f.FieldType) is Component own && own != c) f.SetValue(c, own);
+                        if (typeof(MonoBehaviour).IsAssignableFrom(f.FieldType) && f.GetValue(c) as Object == null && c.gameObject.GetComponent(f.FieldType) is Component own && own != c) f.SetValue(c, own);
                     Fill(c, 0);
                 }
         }

@@ -43,7 +43,6 @@ namespace UnityEngine
         }
         static float Div(float a, float b) { return b == 0 ? a : a / b; }
 
-        public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this); }
         public void SetSiblingIndex(int i)
         {
             if (m_Parent == null) return;
@@ -51,9 +50,6 @@ namespace UnityEngine
             m_Parent.m_Children.Insert(Math.Max(0, Math.Min(i, m_Parent.m_Children.Count)), this);
         }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void DetachChildren() { foreach (var c in m_Children.ToList()) c.SetParent(null); }
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.m_Parent) if (t == p) return true; return false; }
 
         public Transform Find(string path)
         {
@@ -65,7 +61,6 @@ namespace UnityEngine
             }
             return cur;
         }
-        public Transform FindChild(string path) { return Find(path); }
 
         public Vector3 position
         {
@@ -84,8 +79,6 @@ namespace UnityEngine
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -98,18 +91,12 @@ namespace UnityEngine
             v = Quaternion.Inverse(localRotation) * (v - localPosition);
             return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
         }
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
-        public void Translate(Vector3 d) { localPosition += localRotation * d; }
-        public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
         public void LookAt(Vector3 target)
         {
             Vector3 d = target - position;
             if (d.sqrMagnitude > 0) rotation = Quaternion.LookRotation(d);
         }
-        public void LookAt(Transform target) { LookAt(target.position); }
 
         internal IEnumerable<Transform> SelfAndDescendants()
         {
@@ -145,17 +132,10 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
-        public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
         public Vector2 sizeDelta = new Vector2(100, 100);
         public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
         public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
-        public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size)
-        {
-            if (axis == Axis.Horizontal) sizeDelta = new Vector2(size, sizeDelta.y); else sizeDelta = new Vector2(sizeDelta.x, size);
-        }
-        public enum Axis { Horizontal, Vertical }
     }
 }
