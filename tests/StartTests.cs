@@ -79,5 +79,14 @@ namespace SydaTia.Tests
             Assert.False(player.AddDiamond(-1));
             Assert.Equal(0, player.diamond);
         }
+    
+        [Fact]
+        public void LosingFocusSavesTheGame()
+        {
+            string save = Game.Start();
+            GameData.data.m_PlayerData.coinStr = "12345";
+            UnityEngine.Engine.SendApplicationMessage("OnApplicationFocus", false);
+            Assert.Contains("\"coinStr\":\"12345\"", File.ReadAllText(System.IO.Path.Combine(save, "GameData.json")));
+        }
     }
 }
