@@ -160,6 +160,9 @@ namespace SydaTia.Tests
         public void J7_LevelUpOpensSlot5AndGetGrantsTheRewards()
         {
             Game.Start();
+            var errors = new List<string>();
+            Application.LogCallback onLog = (m, s, t) => { if (t == LogType.Exception) errors.Add(m); };
+            Application.logMessageReceived += onLog;
             Player.AddExp(16);
             Game.Drag(Game.Touch(0), Game.Touch(1));
             Assert.Equal(2, Player.level);
@@ -171,9 +174,13 @@ namespace SydaTia.Tests
             Assert.True(light.activeSelf);
             Assert.False(Game.Field<Image>(Game.Slot(5), "m_ImgTableLight").gameObject.activeSelf);
             Game.Run(3.5f);
+            Application.logMessageReceived -= onLog;
+            Assert.Empty(errors);
+            var get = Game.Field<Button>(Game.Find<LevelUpPanel>(), "m_BtnGet");
+            Assert.Equal(1f, get.GetComponent<Image>().color.a);
             Assert.False(light.activeSelf);
             long coin = long.Parse(Coin);
-            Game.Click(Game.Field<Button>(Game.Find<LevelUpPanel>(), "m_BtnGet"));
+            Game.Click(get);
             Assert.Equal(coin + 1000, long.Parse(Coin));
             Assert.Equal(5, Player.diamond);
             var top = Game.Field<Text>(Game.Find<CoinTopPanel>(), "m_TxtDiamondNum");
