@@ -451,6 +451,7 @@ namespace SydaTia.Game
         {
             if (param != null)
                 m_BonusRate = (int) param[0];
+            foreach (var item in m_MergeItems) if (item.Level > 0) item.SetLevel(item.Level);
             RefreshUI();
         }
 

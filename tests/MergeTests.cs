@@ -30,7 +30,7 @@ namespace SydaTia.Tests
             Game.Drag(Game.Touch(0), Game.Touch(2));
             Assert.Equal(6, Game.Slot(2).perSecMoney);
             Game.Run(4.6f);
-            Assert.Equal("2054", Coin);
+            Assert.Equal("2068", Coin);
         }
 
         [Fact]

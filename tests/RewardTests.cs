@@ -128,11 +128,21 @@ namespace SydaTia.Tests
         static string SpeedText { get { return Txt(Game.Find<MergePanel>(), "m_TxtSpeedUpRate"); } }
         static int Batteries(BoostPanel p) { return Game.Field<GameObject[]>(p, "m_Batterys").Count(b => b.activeSelf); }
 
+        /// <summary>Coins paid by the board in one 4 s cycle, counted from 2 s on, clear of a cycle restarted now.</summary>
+        static long EarnedInACycle()
+        {
+            Game.Run(2f);
+            long coin = long.Parse(Player.coinStr);
+            Game.Run(4f);
+            return long.Parse(Player.coinStr) - coin;
+        }
+
         [Fact]
         public void J10_DiamondsBuyABoostThatDoublesIncomeAndCountsDownToTheEnd()
         {
-            Game.Start();
+            string save = Game.Start();
             Player.AddDiamond(6);
+            Assert.Equal(20, EarnedInACycle());
             var panel = OpenBoost();
             Assert.Equal(0, Batteries(panel));
             Game.Click(Btn(panel, "m_BtnDiamond"));
@@ -140,14 +150,15 @@ namespace SydaTia.Tests
             Assert.Equal("加速X200%", SpeedText);
             Game.Run(0.5f);
             Assert.Null(Open<BoostPanel>());
+            Assert.Equal(40, EarnedInACycle());
             panel = OpenBoost();
             Game.Click(Btn(panel, "m_BtnDiamond"));
             Assert.Equal(0, Player.diamond);
             long left = Player.boostEndTime.GetLeftFromTimestamp();
-            Assert.InRange(left, 298, 300);
-            Game.Drag(Game.Touch(0), Game.Touch(1));
-            Assert.Equal(10, Game.Slot(1).perSecMoney);
-            Game.Run(1f);
+            Assert.InRange(left, 290, 300);
+            DataClassHandler<GameData>.Save();
+            Game.Start(save);
+            Assert.Equal(40, EarnedInACycle());
             panel = OpenBoost();
             Assert.Equal(2, Batteries(panel));
             Player.boostEndTime = GameExtensions.GetTimeStampAfterSec(GameExtensions.GetTimeStamp(), 100);
@@ -160,6 +171,7 @@ namespace SydaTia.Tests
             Assert.Equal("加速X100%", SpeedText);
             Assert.Equal(0, Batteries(panel));
             Assert.Equal("00:00", Game.Field<Text>(panel, "m_TxtTime").text);
+            Assert.Equal(20, EarnedInACycle());
         }
 
         [Fact]
