@@ -103,6 +103,7 @@ namespace SydaTia.Game
                     DataClassHandler<GameData>.data.m_PlayerData.AddCoin(m_CurCount * 3);
                     break;
             }
+            HideSelfWithAnim();
         }
 
         private void OnClickDouble()
@@ -131,6 +132,7 @@ namespace SydaTia.Game
                                 break;
                         }
                     }
+                    HideSelfWithAnim();
                 })
                 .SetPlacementID(adsplace.Reward)
                 .Show(this.GetType().Name);

@@ -212,12 +212,26 @@ namespace SydaTia.Tests
             var coin = Player.Coin;
             Game.Click(Btn(panel, "m_BtnDouble"));
             Assert.Equal(coin + 32, Player.Coin);
+            Game.Run(0.5f);
+            Assert.Null(Open<OfflinePanel>());
+            Assert.Equal(coin + 32, Player.Coin);
+        }
+
+        [Fact]
+        public void OfflineDoubleWithAFailedVideoPaysTheRewardOnceAndCloses_CloseOnlyCloses()
+        {
+            var panel = StartTwoDaysLater();
+            var coin = Player.Coin;
             ClickFailingVideo(Btn(panel, "m_BtnDouble"));
-            Assert.Equal(coin + 48, Player.Coin);
+            Assert.Equal(coin + 16, Player.Coin);
+            Game.Run(0.5f);
+            Assert.Null(Open<OfflinePanel>());
+            panel = StartTwoDaysLater();
+            coin = Player.Coin;
             Game.Click(Btn(panel, "m_BtnClose"));
             Game.Run(0.5f);
             Assert.Null(Open<OfflinePanel>());
-            Assert.Equal(coin + 48, Player.Coin);
+            Assert.Equal(coin, Player.Coin);
         }
 
         [Fact]
@@ -229,10 +243,14 @@ namespace SydaTia.Tests
             Game.Click(Btn(panel, "m_BtnTriple"));
             Assert.Equal(coin, Player.Coin);
             Assert.Equal(9, Player.diamond);
+            Game.Run(0.5f);
+            Assert.NotNull(Open<OfflinePanel>());
             Player.AddDiamond(1);
             Game.Click(Btn(panel, "m_BtnTriple"));
             Assert.Equal(coin + 48, Player.Coin);
             Assert.Equal(0, Player.diamond);
+            Game.Run(0.5f);
+            Assert.Null(Open<OfflinePanel>());
         }
 
         [Fact]
