@@ -9,7 +9,7 @@ namespace SydaTia.Game
 {
     /// <summary>
     /// Upgrade offer for one cube: shows the cube now and after the upgrade, and grants the upgrade
-    /// only after a rewarded video.
+    /// only after a rewarded video, confirmed on AdConfirmPanel first.
     /// </summary>
     public class CubeUpdatePanel : AbstractAnimPanel
     {
@@ -95,7 +95,7 @@ namespace SydaTia.Game
         private void OnClickUpgrade()
         {
             TMonoSingleton<AudioMgr>.S.PlaySound("Effect_Click");
-            TMonoSingleton<GameplayMgr>.S.ShowRewardVideo("CubeUpgradePanel", (success1, success2, click, desc) =>
+            Action showVideo = () => TMonoSingleton<GameplayMgr>.S.ShowRewardVideo("CubeUpgradePanel", (success1, success2, click, desc) =>
             {
                 if (success1 && success2)
                 {
@@ -105,6 +105,9 @@ namespace SydaTia.Game
                     HideSelfWithAnim();
                 }
             });
+            // Asks first unless the player has ticked "always" on the confirmation.
+            if (PlayerPrefs.GetInt(Define.UPGRADE_NO_ADPOPUP_SAVEKEY) == 1) showVideo();
+            else TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.AdConfirmPanel, null, showVideo);
         }
         
         private void LoadCubeSpine(int level, Spine.Unity.SkeletonGraphic skg)

@@ -91,6 +91,7 @@ namespace SydaTia.Tests
             Assert.Equal("Cube 2", Txt(panel, "m_TxtNowName"));
             Assert.Equal("Cube 3", Txt(panel, "m_TxtNextName"));
             Game.Click(Btn(panel, "m_BtnUpgrade"));
+            Game.Click(Btn(Open<AdConfirmPanel>(), "m_BtnOk"));
             Assert.Equal(3, Game.Slot(1).Level);
             Assert.True(Game.Field<Image>(Game.Slot(1), "m_ImgTableLight").gameObject.activeSelf);
             Assert.Equal(3, GameData.data.m_MergeData.GetMergeData()[1].level);
@@ -102,7 +103,8 @@ namespace SydaTia.Tests
         public void CubeUpgradeFailedVideoKeepsTheCube_CloseCloses()
         {
             var panel = MergeUnderMax();
-            ClickFailingVideo(Btn(panel, "m_BtnUpgrade"));
+            Game.Click(Btn(panel, "m_BtnUpgrade"));
+            ClickFailingVideo(Btn(Open<AdConfirmPanel>(), "m_BtnOk"));
             Assert.Equal(2, Game.Slot(1).Level);
             Assert.NotNull(Open<CubeUpdatePanel>());
             Game.Click(Btn(panel, "m_ButtonClose"));
@@ -269,23 +271,33 @@ namespace SydaTia.Tests
         }
 
         [Fact]
-        public void J16_AdConfirmOkRunsTheActionOnceAndStoresAlways()
+        public void J16_CubeUpgradeAsksBeforeTheVideoUntilAlwaysIsTicked()
         {
-            Game.Start();
-            int runs = 0;
-            var panel = OpenConfirm((Action)(() => runs++));
-            Assert.Equal("观看视频", Txt(panel, "m_TxtTitle"));
-            Game.Field<Toggle>(panel, "m_ToggleAlways").isOn = true;
-            Btn(panel, "m_BtnOk").onClick.Invoke();
-            Btn(panel, "m_BtnOk").onClick.Invoke();
+            var offer = MergeUnderMax();
+            Game.Click(Btn(offer, "m_BtnUpgrade"));
+            Game.Click(Btn(Open<AdConfirmPanel>(), "m_BtnCancel"));
             Game.Run(0.5f);
-            Assert.Equal(1, runs);
-            Assert.Equal(1, PlayerPrefs.GetInt("UpgradeNoAdPopUp3365123", -1));
             Assert.Null(Open<AdConfirmPanel>());
+            Assert.Equal(2, Game.Slot(1).Level);
+            Game.Click(Btn(offer, "m_BtnUpgrade"));
+            var confirm = Open<AdConfirmPanel>();
+            Assert.Equal("观看视频", Txt(confirm, "m_TxtTitle"));
+            Game.Field<Toggle>(confirm, "m_ToggleAlways").isOn = true;
+            Game.Click(Btn(confirm, "m_BtnOk"));
+            Assert.Equal(3, Game.Slot(1).Level);
+            Assert.Equal(1, PlayerPrefs.GetInt(Define.UPGRADE_NO_ADPOPUP_SAVEKEY));
+            Game.Run(0.5f);
+            Assert.Null(Open<AdConfirmPanel>());
+            Assert.Null(Open<CubeUpdatePanel>());
+            UIMgr.S.OpenTopPanel(UIID.CubeUpdatePanel, null, 3, 1);
+            Game.Run(0.3f);
+            Game.Click(Btn(Open<CubeUpdatePanel>(), "m_BtnUpgrade"));
+            Assert.Null(Open<AdConfirmPanel>());
+            Assert.Equal(4, Game.Slot(1).Level);
         }
 
         [Fact]
-        public void AdConfirmCloseMaskAndCancelOnlyClose_OkWithoutAnActionStoresTheToggle()
+        public void AdConfirmCloseMaskAndCancelOnlyClose_OkWithoutAnActionStoresTheToggle_OkRunsTheActionOnce()
         {
             Game.Start();
             int runs = 0;
@@ -304,6 +316,10 @@ namespace SydaTia.Tests
                 Assert.Null(Open<AdConfirmPanel>());
             }
             Assert.Equal(0, PlayerPrefs.GetInt("UpgradeNoAdPopUp3365123", -1));
+            var panel = OpenConfirm((Action)(() => runs++));
+            Btn(panel, "m_BtnOk").onClick.Invoke();
+            Btn(panel, "m_BtnOk").onClick.Invoke();
+            Assert.Equal(1, runs);
         }
     }
 }
