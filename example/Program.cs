@@ -22,7 +22,7 @@ namespace SydaTia.Example
             if (saveFolder != null) Application.persistentDataPath = saveFolder;
             Root("LevelControl", typeof(LevelControl), typeof(StageControl), typeof(PlayerControl));
             var cam = Root("GameCamMgr", typeof(GameCamMgr));
-            var camera = new GameObject("Camera", typeof(Camera));
+            var camera = new GameObject("Camera", typeof(Camera), typeof(EZCameraShake.CameraShaker));
             camera.transform.SetParent(cam.transform);
             Root("AppLoader", typeof(AppLoader));
         }

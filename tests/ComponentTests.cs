@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using EZCameraShake;
 using Qarth;
 using Spine.Unity;
 using SydaTia.Game;
@@ -106,8 +105,9 @@ public class ComponentTests
     [Fact]
     public void GameCamFollowsShakesAndZooms()
     {
-        var mgr = Make<GameCamMgr>();
-        var cam = Make("Camera", mgr.transform, typeof(Camera), typeof(CameraShaker)).transform;
+        Game.Start();
+        var mgr = GameCamMgr.S;
+        var cam = mgr.gameplayCamera.transform;
         var target = new GameObject("target").transform; target.position = new Vector3(5, 0, 0);
         GameCamMgr.S.AddCamTarget(target); mgr.SetFollowState(true);
         Game.Run(5); Near(new Vector3(5, 10.5f, -20), mgr.camPosition);
@@ -117,6 +117,9 @@ public class ComponentTests
         for (int i = 0; i < 30; i++) { Step(); moved = Mathf.Max(moved, cam.localPosition.magnitude); }
         Assert.True(moved > 0.01f);
         mgr.StopShakeCam(0.1f);
+        Game.Run(0.3f); Near(Vector3.zero, cam.localPosition, 1e-4f);
+        mgr.ShakeExtraOnce(1, 5, 0.1f);
+        Step(); Step(); Assert.True(cam.localPosition.magnitude > 0.01f);
         Game.Run(0.3f); Near(Vector3.zero, cam.localPosition, 1e-4f);
 
         mgr.SmoothCam(2, 0.3f);
@@ -216,7 +219,7 @@ public class ComponentTests
     public void FishSwitchesShadowAndQuality()
     {
         var f = Make<FishAnimBinder>();
-        MeshRenderer shadow = f.animShadow.gameObject.AddComponent<MeshRenderer>(), up = f.animUp.gameObject.AddComponent<MeshRenderer>();
+        MeshRenderer shadow = f.animShadow.GetComponent<MeshRenderer>(), up = f.animUp.GetComponent<MeshRenderer>();
         GameObject spr = f.sprShadow.gameObject, anim = f.animShadow.gameObject;
         f.SwitchQuality(true); Assert.True(!spr.activeSelf && anim.activeSelf);
         f.SetShadowState(true); Assert.True(spr.activeSelf && shadow.enabled && !up.enabled);

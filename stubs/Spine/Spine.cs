@@ -110,6 +110,7 @@ namespace Spine.Unity
         void Update() { AnimationState.Update(Time.deltaTime); }
     }
 
+    [RequireComponent(typeof(MeshRenderer))]
     public class SkeletonAnimation : MonoBehaviour
     {
         public float timeScale = 1f;
