@@ -1,13 +1,16 @@
 // The start: a console host that does Unity's part and nothing more. It lays out the scene's root
 // objects that the game's code does not create itself, then runs the frame loop in real time at
 // 60 frames a second, for the seconds given as the first argument or until stopped.
-// Save folder: the second argument, else UNITY_SAVE_DIR, else ./save.
+// Save folder: the second argument, else UNITY_SAVE_DIR, else ./save. With the argument "editor" it
+// lays out the level editor's scene instead and presses its buttons from the lines of standard input.
 using System;
 using System.Diagnostics;
 using System.Globalization;
+using System.IO;
 using System.Threading;
 using SydaTia.Game;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace SydaTia.Example
 {
@@ -25,6 +28,36 @@ namespace SydaTia.Example
             var camera = new GameObject("Camera", typeof(Camera), typeof(EZCameraShake.CameraShaker));
             camera.transform.SetParent(cam.transform);
             Root("AppLoader", typeof(AppLoader));
+        }
+
+        /// <summary>Lays out the level editor's scene: one root holding the road's MeshFilter, PathCtrl and
+        /// EditorPanel, its path given four points along z so that PathCtrl's Start builds a road.</summary>
+        public static GameObject LoadEditor()
+        {
+            Engine.Reset();
+            var root = Root("PathCtrl", typeof(MeshFilter), typeof(PathCtrl), typeof(EditorPanel));
+            var path = root.transform.Find("m_Path");
+            for (int z = 0; z <= 6; z += 2) new GameObject("Point" + z) { transform = { position = new Vector3(0, 0, z) } }.transform.SetParent(path);
+            return root;
+        }
+
+        /// <summary>The editor's start: each input line is a button and the text typed into the level field
+        /// ("load 1001", "save 1001"); the host types the text, presses the button, runs a frame and
+        /// prints the road mesh's counts. An exception from a press is logged as Unity logs it.</summary>
+        public static void Edit(TextReader input, TextWriter output)
+        {
+            var root = LoadEditor();
+            Engine.Step(FrameTime);
+            for (string line; (line = input.ReadLine()) != null;)
+            {
+                var words = line.Trim().Split(' ', 2);
+                root.transform.Find("m_InputLevel").GetComponent<InputField>().text = words.Length > 1 ? words[1] : "";
+                try { root.transform.Find("m_Btn" + CultureInfo.InvariantCulture.TextInfo.ToTitleCase(words[0])).GetComponent<Button>().onClick.Invoke(); }
+                catch (Exception e) { UnityEngine.Debug.LogException(e); }
+                Engine.Step(FrameTime);
+                var mesh = root.GetComponent<MeshFilter>().mesh;
+                output.WriteLine("road: " + mesh.vertices.Length + " vertices, " + mesh.triangles.Length / 3 + " triangles");
+            }
         }
 
         static GameObject Root(string name, params Type[] components)
@@ -58,6 +91,7 @@ namespace SydaTia.Example
     {
         public static void Main(string[] args)
         {
+            if (args.Length > 0 && args[0] == "editor") { Scene.Edit(Console.In, Console.Out); return; }
             float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : float.PositiveInfinity;
             Scene.Load(args.Length > 1 ? args[1] : null);
             var clock = Stopwatch.StartNew();

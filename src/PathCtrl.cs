@@ -90,7 +90,9 @@ namespace SydaTia.Game
 
         public void LoadLevel(int level)
         {
+            var loadedBefore = m_Path.gameObject;
             m_Path = Instantiate(Resources.Load<GameObject>("LevelPath_" + level), transform).GetComponent<Path>();
+            Destroy(loadedBefore);
             vertices.Clear(); triangles.Clear(); colors.Clear();
             GetWayPoints();
         }

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Qarth;
+using SydaTia.Example;
 using SydaTia.Game;
 using UnityEngine;
 using UnityEngine.UI;
@@ -11,20 +13,12 @@ namespace SydaTia.Tests
 {
     public class EditorTests
     {
-        /// <summary>The editor scene: a PathCtrl with a MeshFilter whose path runs along z through the given points, and an EditorPanel.</summary>
-        static Mesh Editor(out EditorPanel panel, params float[] zs)
+        /// <summary>The example host's editor scene (a path of four points along z), after its first frame.</summary>
+        static Mesh Editor(out EditorPanel panel)
         {
-            Engine.Reset();
-            var go = new GameObject("PathCtrl");
-            go.SetActive(false);
-            go.AddComponent<MeshFilter>();
-            var ctrl = go.AddComponent<PathCtrl>();
-            panel = go.AddComponent<EditorPanel>();
-            Placeholders.FillTree(go);
-            foreach (var z in zs) new GameObject("P") { transform = { position = new Vector3(0, 0, z) } }.transform.SetParent(Game.Field<Path>(ctrl, "m_Path").transform);
-            go.SetActive(true);
+            panel = Scene.LoadEditor().GetComponent<EditorPanel>();
             Game.Run(0.1f);
-            return go.GetComponent<MeshFilter>().mesh;
+            return panel.GetComponent<MeshFilter>().mesh;
         }
 
         static void Type(EditorPanel panel, string text) { Game.Field<InputField>(panel, "m_InputLevel").text = text; }
@@ -33,25 +27,30 @@ namespace SydaTia.Tests
         [Fact]
         public void J18_LoadBuildsTheLevelsRoadSaveWritesItAndTheRunnerShowsIt()
         {
-            var mesh = Editor(out var panel, 0, 2, 4);
             string file = System.IO.Path.Combine(Resources.root, "Levels", "LevelMesh_1001.mesh");
+            var log = new List<string>();
+            Application.LogCallback onLog = (m, st, t) => { if (t == LogType.Exception) log.Add(m); };
+            Application.logMessageReceived += onLog;
             try
             {
-                Type(panel, "1001");
-                Game.Click(Btn(panel, "m_BtnLoad"));
-                Game.Click(Btn(panel, "m_BtnLoad"));
-                // LevelPath_1001 has 6 points: 4 passes of 8 quads, 6 start-cap and 10 end-cap quads.
-                Assert.Equal(48 * 4, mesh.vertices.Length);
-                Assert.Equal(48 * 6, mesh.triangles.Length);
-                Game.Click(Btn(panel, "m_BtnSave"));
+                var output = new StringWriter();
+                Scene.Edit(new StringReader("load 1001\nload 1001\nsave 1001\nload 1002\nload\n"), output);
+                // LevelPath_1001 has 6 points: 4 passes of 8 quads, 6 start-cap and 10 end-cap quads; 1002 has 7.
+                var road1001 = "road: 192 vertices, 96 triangles";
+                var road1002 = "road: 224 vertices, 112 triangles";
+                Assert.Equal(new[] { road1001, road1001, road1001, road1002, road1002, "" }, output.ToString().Split(Environment.NewLine));
+                Assert.Single(log, m => m.StartsWith("System.FormatException"));
+                Assert.Single(Game.Find<PathCtrl>().GetComponentsInChildren<Path>());
                 Assert.True(File.Exists(file));
                 Game.Start();
                 var shown = Game.Field<MeshFilter>(TMonoSingleton<LevelControl>.S.stageControl, "m_Mesh").mesh;
-                Assert.Equal(mesh.vertices, shown.vertices);
-                Assert.Equal(mesh.triangles, shown.triangles);
-                Assert.Equal(mesh.colors, shown.colors);
+                var saved = MeshFile.Read(File.ReadAllText(file));
+                Assert.Equal(192, shown.vertices.Length);
+                Assert.Equal(saved.vertices, shown.vertices);
+                Assert.Equal(saved.triangles, shown.triangles);
+                Assert.Equal(saved.colors, shown.colors);
             }
-            finally { File.Delete(file); Resources.Forget("LevelMesh_1001"); }
+            finally { Application.logMessageReceived -= onLog; File.Delete(file); Resources.Forget("LevelMesh_1001"); }
         }
 
         [Theory]
@@ -59,7 +58,7 @@ namespace SydaTia.Tests
         [InlineData("1001a")]
         public void AnEmptyOrNonNumericLevelSavesAndLoadsNothing(string text)
         {
-            var mesh = Editor(out var panel, 0, 2, 4);
+            var mesh = Editor(out var panel);
             var built = mesh.vertices;
             Type(panel, text);
             Assert.Throws<FormatException>(() => Game.Click(Btn(panel, "m_BtnLoad")));
@@ -71,8 +70,8 @@ namespace SydaTia.Tests
         [Fact]
         public void QuadsWindUpwardWithOneColourPairAndSitAtTheRoadOffsets()
         {
-            var mesh = Editor(out _, 0, 2, 4);
-            Assert.Equal(24 * 4, mesh.vertices.Length);
+            var mesh = Editor(out _);
+            Assert.Equal(32 * 4, mesh.vertices.Length);
             Assert.Equal(new[] { 0, 2, 1, 1, 2, 3 }, mesh.triangles.Take(6));
             Assert.All(mesh.normals.Take(4), n => Assert.Equal(Vector3.up, n));
             Assert.Equal(new Vector3(-0.35f, 0, 0), mesh.vertices[0]);
@@ -92,14 +91,16 @@ namespace SydaTia.Tests
         [Fact]
         public void TheCapsNeedThreeSlicePoints()
         {
-            Editor(out _, 0, 2);
+            Editor(out _);
+            var path = Game.Field<Path>(Game.Find<PathCtrl>(), "m_Path").transform;
+            path.GetChild(3).SetParent(null); path.GetChild(2).SetParent(null);
             Assert.Throws<ArgumentOutOfRangeException>(() => Game.Find<PathCtrl>().GetWayPoints());
         }
 
         [Fact]
         public void AutoCreatePathBuildsTheFloorStripOfItsPath()
         {
-            var floor = Editor(out _, 0, 2, 4, 6);
+            var floor = Editor(out _);
             var go = new GameObject("Auto");
             go.SetActive(false);
             var filter = go.AddComponent<MeshFilter>();
