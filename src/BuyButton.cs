@@ -29,6 +29,12 @@ namespace SydaTia.Game
 			m_Btn.onClick.AddListener(OnClickBuy);
 			UpdateUI();
 		}
+
+		private void OnDestroy()
+		{
+			TSingleton<EventSystem>.S.UnRegister(EventID.OnMergeMaxLevelRefresh, OnMergeMaxLevelRefresh);
+			TSingleton<EventSystem>.S.UnRegister(EventID.OnCoinAdd, OnCheckCanBuy);
+		}
 		#endregion
 
 		#region private function

@@ -18,9 +18,9 @@ namespace SydaTia.Game
         {
             base.OnUIInit();
             
-            // Registered once at init on the global EventSystem. The level events below are
+            // Registered once at init until the panel closes. The level events below are
             // registered on every open.
-            TSingleton<EventSystem>.S.Register(EventID.OnTapPlay, OnTapToPlay);
+            this.RegisterEvent(EventID.OnTapPlay, OnTapToPlay);
             
             m_RestartRoot.Init(this);
             m_NextRoot.Init(this);
@@ -38,7 +38,7 @@ namespace SydaTia.Game
             this.RegisterEvent(EventID.OnStartLevel, HandleEvent);
             this.RegisterEvent(EventID.OnDyingLevel, HandleEvent);
             
-            // Only OnOpen reactivates the progress root. OnStartLevel just refreshes it.
+            // OnOpen and OnStartLevel both reactivate and refresh the progress root.
             m_LevelRoot.gameObject.SetActive(true);
             m_LevelRoot.InitLevel();
             m_RestartRoot.gameObject.SetActive(false);
@@ -91,6 +91,7 @@ namespace SydaTia.Game
                 {
                     m_RestartRoot.gameObject.SetActive(false);
                     m_NextRoot.gameObject.SetActive(false);
+                    m_LevelRoot.gameObject.SetActive(true);
                     m_LevelRoot.InitLevel();
                 }
                     break;

@@ -118,7 +118,7 @@ namespace SydaTia.Game
 			DataClassHandler<GameData>.data.m_PlayerData.AddCoin(m_CoinNum);
 			DataClassHandler<GameData>.data.m_PlayerData.AddDiamond(m_DiamondNum);
 
- 			if (TMonoSingleton<UIMgr>.S.GetCoinTopPanel())
+ 			if (TMonoSingleton<UIMgr>.S.GetCoinTopPanel() && (m_CoinNum > 0 || m_DiamondNum > 0))
  			{
 				if (m_CoinNum <= 0 && m_DiamondNum > 0)
 				{
@@ -153,6 +153,10 @@ namespace SydaTia.Game
 					});
 				}
  			}
+			else
+			{
+				HideSelfWithAnim();
+			}
 		}
 
 		private void OnClickDouble()
@@ -169,7 +173,7 @@ namespace SydaTia.Game
 					DataClassHandler<GameData>.data.m_PlayerData.AddCoin(m_CoinNum * 2);
 					DataClassHandler<GameData>.data.m_PlayerData.AddDiamond(m_DiamondNum * 2);
 
-					if (TMonoSingleton<UIMgr>.S.GetCoinTopPanel())
+					if (TMonoSingleton<UIMgr>.S.GetCoinTopPanel() && (m_CoinNum != 0 || m_DiamondNum != 0))
 					{
 						if (m_CoinNum != 0)
 						{
@@ -188,6 +192,10 @@ namespace SydaTia.Game
 								HideSelfWithAnim();
 							});
 						}
+					}
+					else
+					{
+						HideSelfWithAnim();
 					}
 				}
 			});

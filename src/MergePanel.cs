@@ -110,16 +110,16 @@ namespace SydaTia.Game
             m_BuyButton.Init(this);
             //Regsiter
 
-            TSingleton<EventSystem>.S.Register(EventID.OnMergeRefresh, AutoSaveMergeData);
-            TSingleton<EventSystem>.S.Register(EventID.OnMergeMaxLevelRefresh, OnNewMergeMaxLevel);
-            TSingleton<EventSystem>.S.Register(EventID.OnMergeTableUnlock, OnMergeTableUnlock);
-            TSingleton<EventSystem>.S.Register(EventID.OnBuyCubeSuccess, BuyCubeSuccess);
-            TSingleton<EventSystem>.S.Register(EventID.OnBackToMerge, OnBackToMerge);
-            TSingleton<EventSystem>.S.Register(EventID.OnSelectPlayer, OnPlayerChange);
-            TSingleton<EventSystem>.S.Register(EventID.OnBoostChange, OnBoostChange);
-            TSingleton<EventSystem>.S.Register(EventID.OnBonusChange, OnBonusChange);
-            TSingleton<EventSystem>.S.Register(EventID.OnCubeUpgradeSuccess, OnCubeUpgradeSuccess);
-            TSingleton<EventSystem>.S.Register(EventID.OnLevelAdd, (k, p) => { if (TDPlayerLevelTable.GetData(DataClassHandler<GameData>.data.m_PlayerData.level).max_plane < 12) UnlockNextPos(); });
+            this.RegisterEvent(EventID.OnMergeRefresh, AutoSaveMergeData);
+            this.RegisterEvent(EventID.OnMergeMaxLevelRefresh, OnNewMergeMaxLevel);
+            this.RegisterEvent(EventID.OnMergeTableUnlock, OnMergeTableUnlock);
+            this.RegisterEvent(EventID.OnBuyCubeSuccess, BuyCubeSuccess);
+            this.RegisterEvent(EventID.OnBackToMerge, OnBackToMerge);
+            this.RegisterEvent(EventID.OnSelectPlayer, OnPlayerChange);
+            this.RegisterEvent(EventID.OnBoostChange, OnBoostChange);
+            this.RegisterEvent(EventID.OnBonusChange, OnBonusChange);
+            this.RegisterEvent(EventID.OnCubeUpgradeSuccess, OnCubeUpgradeSuccess);
+            this.RegisterEvent(EventID.OnLevelAdd, (k, p) => { if (TDPlayerLevelTable.GetData(DataClassHandler<GameData>.data.m_PlayerData.level).max_plane < 12) UnlockNextPos(); });
             EasyTouch.On_TouchStart += On_TouchStart;
             EasyTouch.On_TouchDown += On_TouchDown;
             EasyTouch.On_TouchUp += On_TouchUp;
@@ -155,6 +155,14 @@ namespace SydaTia.Game
         {
             base.OnClose();
             canUpdate = false;
+        }
+
+        protected override void BeforDestroy()
+        {
+            base.BeforDestroy();
+            EasyTouch.On_TouchStart -= On_TouchStart;
+            EasyTouch.On_TouchDown -= On_TouchDown;
+            EasyTouch.On_TouchUp -= On_TouchUp;
         }
 
         protected override void OnPanelHideComplete()
@@ -267,7 +275,7 @@ namespace SydaTia.Game
 
             gesture.isOverGui = true;
             var receiver = gesture.GetCurrentFirstPickedUIElement();
-            if (receiver == null) return;
+            if (receiver == null) { MoveBackToSelect(); m_SelectItem = null; return; }
             MergeItem mergeItem = receiver.transform.parent.GetComponent<MergeItem>();
             if (mergeItem == null)
             {

@@ -28,7 +28,7 @@ namespace SydaTia.Game
             var track=this.state.SetAnimation(0, anim, loop);
             // onEnd runs only for this call's entry. With loop true, Complete fires at the end of
             // every loop, so onEnd repeats.
-            this.state.Complete += 
+            track.Complete += 
                 entry =>
                 {
                     if (track == entry)
@@ -42,7 +42,7 @@ namespace SydaTia.Game
         public void AddAnim(string anim, bool loop ,float delay, System.Action onEnd) {
             // Queued behind the current track 0 entry, starting delay seconds later.
             var track = this.state.AddAnimation(0, anim,  loop,  delay);
-            this.state.Complete += 
+            track.Complete += 
                 entry =>
                 {
                     if (track == entry)

@@ -57,6 +57,12 @@ namespace SydaTia.Game
             LoadPrefeb();
         }
 
+        private void OnDestroy()
+        {
+            EasyTouch.On_TouchDown -= On_TouchDown;
+            EasyTouch.On_TouchUp -= On_TouchUp;
+            TSingleton<EventSystem>.S.UnRegister(EventID.OnSelectPlayer, OnSelectPlayer);
+        }
 
         void OnPointReached(int index)
         {

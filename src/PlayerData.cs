@@ -85,8 +85,8 @@ namespace SydaTia.Game
         
         public void AddExp(int exp)
         {
-            // Exp stops counting once level passes the table size.
-            if (level > TDPlayerLevelTable.count)
+            // Exp stops counting once level reaches the table's last level.
+            if (level >= TDPlayerLevelTable.count)
             {
                 return;
             }

@@ -55,6 +55,23 @@ namespace SydaTia.Tests
         }
 
         [Fact]
+        public void MergeScreenClosedAndReopenedAnswersOnlyOnce()
+        {
+            Game.Start();
+            UIMgr.S.ClosePanelAsUIID(UIID.HallPanel);
+            Game.Run(0.1f);
+            UIMgr.S.OpenPanel(UIID.HallPanel);
+            Game.Run(0.5f);
+            Player.AddCoin(100);
+            Game.Drag(Game.Touch(0), Game.Touch(1));
+            Assert.Equal(new[] { 0, 2 }, new[] { Saved(0), Saved(1) });
+            Assert.Equal(5, Player.exp);
+            Player.AddExp(1000);
+            Game.Run(0.1f);
+            Assert.Equal(5, Merge.GetUnlockTableCount());
+        }
+
+        [Fact]
         public void BuyOnAFullBoardShowsTheMessageAndChargesNothing()
         {
             Game.Start();
@@ -192,6 +209,21 @@ namespace SydaTia.Tests
         }
 
         [Fact]
+        public void LevelUpGetClosesWhenTheFirstMergePanelClosedTheCoinBar()
+        {
+            Game.Start();
+            Player.AddExp(16);
+            Game.Drag(Game.Touch(0), Game.Touch(1));
+            Game.Run(3.5f);
+            Game.Click(Game.Field<Button>(Game.Find<FirstMergePanel>(), "m_BtnClose"));
+            Game.Run(0.5f);
+            Assert.Null(UIMgr.S.FindPanel(UIID.CoinTopPanel));
+            Game.Click(Game.Field<Button>(Game.Find<LevelUpPanel>(), "m_BtnGet"));
+            Game.Run(0.5f);
+            Assert.Null(UIMgr.S.FindPanel(UIID.LevelUpPanel));
+        }
+
+        [Fact]
         public void DoubleGrantsTwiceAfterTheVideo()
         {
             Game.Start();
@@ -230,6 +262,9 @@ namespace SydaTia.Tests
             Player.AddExp(1);
             Assert.Equal(2, Player.level);
             Assert.Equal(0, Player.exp);
+            for (int i = 0; i < TDPlayerLevelTable.count; i++) Player.AddExp(1000);
+            Assert.Equal(TDPlayerLevelTable.count, Player.level);
+            Assert.Equal(0f, Player.GetExpValue());
             Player.level = TDPlayerLevelTable.count + 1;
             Player.AddExp(5);
             Assert.Equal(0, Player.exp);

@@ -83,6 +83,21 @@ namespace SydaTia.Tests
             Assert.Equal(1, GameData.data.currentLevel);
         }
 
+        [Fact]
+        public void ADestroyedPlayerCubeTakesNoMoreTouches()
+        {
+            Game.Start();
+            StartLevel();
+            int taps = 0;
+            Qarth.EventSystem.S.Register(EventID.OnTapPlay, (k, p) => taps++);
+            Object.Destroy(Cube.gameObject);
+            Game.Run(0.1f);
+            EasyTouch.FeedTouchStart(Vector2.zero, null);
+            Game.Run(0.1f);
+            EasyTouch.FeedTouchUp(Vector2.zero, null);
+            Assert.Equal(0, taps);
+        }
+
         [Theory]
         [InlineData(80, "LevelPath_1001")]
         [InlineData(119, "LevelPath_1040")]

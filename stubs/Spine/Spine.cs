@@ -1,7 +1,7 @@
 // Stand-in for the Spine runtime (Spine, Spine.Unity): a plain stand-in. Nothing is drawn and every
 // animation lasts a fixed 1 s. A skeleton component's Update moves its AnimationState on, which
-// raises Complete at the end of each loop of a looping animation and once at the end of a
-// non-looping one, and starts a queued animation when its delay comes.
+// raises Complete (the entry's, then the state's) at the end of each loop of a looping animation
+// and once at the end of a non-looping one, and starts a queued animation when its delay comes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,6 +14,8 @@ namespace Spine
     {
         internal bool loop;
         internal float delay, time;
+        public event AnimationState.TrackEntryDelegate Complete;
+        internal void RaiseComplete() { Complete?.Invoke(this); }
     }
 
     public class Animation
@@ -86,7 +88,7 @@ namespace Spine
                 cur.time += delta;
                 int ends = (int)Math.Floor(cur.time / Animation.Length) - (int)Math.Floor(before / Animation.Length);
                 if (!cur.loop) ends = before < Animation.Length && cur.time >= Animation.Length ? 1 : 0;
-                for (int i = 0; i < ends; i++) Complete?.Invoke(cur);
+                for (int i = 0; i < ends; i++) { cur.RaiseComplete(); Complete?.Invoke(cur); }
                 if (q.Count > 1 && q[0] == cur && cur.time >= q[1].delay)
                 {
                     q[1].time = cur.time - q[1].delay;
