@@ -25,10 +25,10 @@ namespace SydaTia.Game
 
         public static Sequence PlayJellyEffect(Transform transform, float s, float dur,int loop = -1) {
             Vector3 target = transform.localScale;
-            // Each half takes a fixed 0.1 s, so a cycle always lasts 0.2 s.
+            // Each half takes dur, so a cycle lasts 2 × dur.
             return DOTween.Sequence()
-                  .Append(transform.DOScale(target * s, 0.1f))
-                  .Append(transform.DOScale(target, 0.1f))
+                  .Append(transform.DOScale(target * s, dur))
+                  .Append(transform.DOScale(target, dur))
                   .SetLoops(loop).SetEase(Ease.InOutBounce);
         }
 

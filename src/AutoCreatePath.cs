@@ -40,7 +40,7 @@ public class AutoCreatePath : MonoBehaviour {
     public void GetWayPoints()
     {
         m_Pos = m_Path.GetSliceWayPoints();
-        
+        hexMexh.Clear(); vertices.Clear(); triangles.Clear(); colors.Clear();
         for (int i = 0; i < m_Pos.Count; i++)
         {
             if (i < m_Pos.Count - 2)

@@ -66,7 +66,7 @@ namespace SydaTia.Game
             {
                 this.transform.position = Vector3.Lerp(this.transform.position,
                     m_TrsCamTarget.position + m_Offset,
-                    m_SmoothSpeed * Time.fixedDeltaTime);
+                    m_SmoothSpeed * Time.deltaTime);
             }
         }
 

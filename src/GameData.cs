@@ -74,7 +74,7 @@ namespace SydaTia.Game
         #region Level
         public void AddLevel(int level = 1)
         {
-            currentLevel ++;
+            currentLevel += level;
             SetDataDirty();
         }
 

@@ -109,6 +109,7 @@ namespace SydaTia.Game {
         public void StartTimeRecord()
         {
             OnGameTimeRecord(0);
+            TMonoSingleton<Timer>.S.Cancel(m_GameplayTimer);
             m_GameplayTimer = TMonoSingleton<Timer>.S.Post2Really(OnGameTimeRecord, 60f, -1);
         }
 

@@ -43,15 +43,15 @@ namespace SydaTia.Game
                 m_Time = (int) args[0];
 
                 m_CurType = 0;
-                if (m_Time % 60 < 9)
+                if (m_Time < 9)
                 {
-                    m_CurCount = TDOfflineTable.GetData(m_Time % 60).revenue_multiple *
-                                 DataClassHandler<GameData>.data.m_MergeData.GetInComePerSec() * (m_Time % 60);
+                    m_CurCount = TDOfflineTable.GetData(m_Time).revenue_multiple *
+                                 DataClassHandler<GameData>.data.m_MergeData.GetInComePerSec() * m_Time;
                 }
                 else
                 {
                     m_CurCount = TDOfflineTable.GetData(8).revenue_multiple *
-                                 DataClassHandler<GameData>.data.m_MergeData.GetInComePerSec() * (m_Time % 60);
+                                 DataClassHandler<GameData>.data.m_MergeData.GetInComePerSec() * m_Time;
                 }
 
                 InitUI();

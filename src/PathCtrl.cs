@@ -161,8 +161,8 @@ namespace SydaTia.Game
                         AddQuad(rightTop_Out_12, rightTopdown_Out_12, rightTop_Out_23, rightTopdown_Out_23);
                         AddQuadColor(interColorDark, interColorDark);
 
-                        // Underside joining the bottoms of the two outer walls.
-                        AddQuad(rightTopdown_Out_12, rightTopdown_Out_23, leftBottomdown_Out_12, leftBottomdown_Out_23);
+                        // Underside joining the bottoms of the two outer walls, facing down.
+                        AddQuad(rightTopdown_Out_12, leftBottomdown_Out_12, rightTopdown_Out_23, leftBottomdown_Out_23);
                         AddQuadColor(outerColor, outerColor);
                     }
 

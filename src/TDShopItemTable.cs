@@ -149,11 +149,11 @@ namespace SydaTia.Game
                 lst.Add(lstDiscount[i]);
             }
 
-            for (int i = 0; i < bonusLvl; i++)
+            for (int i = 0; i < Math.Min(bonusLvl, lstBonus.Count); i++)
             {
                 lst.Add(lstBonus[i]);
             }
-            for (int i = 0; i < discountLvl; i++)
+            for (int i = 0; i < Math.Min(discountLvl, lstDiscount.Count); i++)
             {
                 lst.Add(lstDiscount[i]);
             }

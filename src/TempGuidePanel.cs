@@ -42,7 +42,7 @@ namespace SydaTia.Game
                         if (m_Count > 2)
                         {
                             HideSelfWithAnim();
-                            m_Hand.DOKill();
+                            m_Hand.GetComponent<RectTransform>().DOKill();
                         }
                     });
             }
@@ -71,7 +71,7 @@ namespace SydaTia.Game
         private void OnTouchStart(Gesture ges)
         {
             HideSelfWithAnim();
-            m_Hand.DOKill();
+            m_Hand.GetComponent<RectTransform>().DOKill();
         }
     }
 }

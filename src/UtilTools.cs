@@ -103,7 +103,8 @@ namespace SydaTia.Game
             DateTime today = DateTime.Now.AddDays(-1);
             // The month name follows the current culture's format.
             MonthStr = today.ToString("MMMM");
-            return $"{MonthStr} {today.Day}th";
+            string suffix = today.Day / 10 == 1 ? "th" : today.Day % 10 == 1 ? "st" : today.Day % 10 == 2 ? "nd" : today.Day % 10 == 3 ? "rd" : "th";
+            return $"{MonthStr} {today.Day}{suffix}";
         }
     }
 }

@@ -80,9 +80,13 @@ namespace SydaTia.Tests
         public void J17_TempGuidePanelHidesOnAnyTouch()
         {
             Game.Start();
-            Open<TempGuidePanel>(UIID.TempGuidePanel);
+            var hand = Game.Field<Image>(Open<TempGuidePanel>(UIID.TempGuidePanel), "m_Hand").transform;
             Game.Run(0.5f);
-            Tap();
+            EasyTouch.FeedTouchStart(Vector2.zero, null);
+            Vector3 at = hand.localPosition;
+            Game.Run(0.1f);
+            Assert.Equal(at, hand.localPosition);
+            Game.Run(0.2f);
             Assert.Null(UIMgr.S.FindPanel(UIID.TempGuidePanel));
         }
 

@@ -170,6 +170,8 @@ namespace SydaTia.Tests
                 GameData.data.m_PlayerData.bounsLvl = 1;
                 GameData.data.m_PlayerData.discountLvl = 0;
                 Assert.Equal(new[] { 2, 4, 3, 5, 9, 1 }, TDShopItemTable.GetSortList().Select(d => d.equip_id == 5 && d.equip_value == "9" ? 9 : d.equip_id));
+                GameData.data.m_PlayerData.bounsLvl = 5;
+                Assert.Equal(new[] { 4, 5, 9, 1, 2, 3 }, TDShopItemTable.GetSortList().Select(d => d.equip_id == 5 && d.equip_value == "9" ? 9 : d.equip_id));
 
                 TDCubeTable.Parse(Tsv("Cube_name\tCube_level", "b\t2", "a\t1", "c\t2"));
                 Assert.Equal(2, TDCubeTable.count);

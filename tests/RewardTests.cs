@@ -195,10 +195,10 @@ namespace SydaTia.Tests
             Assert.Null(Open<BoostPanel>());
         }
 
-        static OfflinePanel StartTwoDaysLater()
+        static OfflinePanel StartDaysLater(double days = 2.5)
         {
             string save = Game.Start();
-            GameData.data.lastPlayTimeString = DateTimeOffset.UtcNow.AddDays(-2.5).ToUnixTimeMilliseconds().ToString();
+            GameData.data.lastPlayTimeString = DateTimeOffset.UtcNow.AddDays(-days).ToUnixTimeMilliseconds().ToString();
             DataClassHandler<GameData>.Save();
             Game.Start(save);
             return Open<OfflinePanel>();
@@ -207,7 +207,7 @@ namespace SydaTia.Tests
         [Fact]
         public void J11_OfflineRewardAfterTwoDaysIsDoubledByTheVideo()
         {
-            var panel = StartTwoDaysLater();
+            var panel = StartDaysLater();
             Assert.NotNull(panel);
             // revenue_multiple 2 x income 4/s x 2 days
             Assert.Equal("+16", Txt(panel, "m_TxtNum"));
@@ -220,15 +220,22 @@ namespace SydaTia.Tests
         }
 
         [Fact]
+        public void OfflineRewardPastSixtyDaysCountsEveryDay()
+        {
+            // revenue_multiple 8 (the last row) x income 4/s x 60 days
+            Assert.Equal("+1.92K", Txt(StartDaysLater(60.5), "m_TxtNum"));
+        }
+
+        [Fact]
         public void OfflineDoubleWithAFailedVideoPaysTheRewardOnceAndCloses_CloseOnlyCloses()
         {
-            var panel = StartTwoDaysLater();
+            var panel = StartDaysLater();
             var coin = Player.Coin;
             ClickFailingVideo(Btn(panel, "m_BtnDouble"));
             Assert.Equal(coin + 16, Player.Coin);
             Game.Run(0.5f);
             Assert.Null(Open<OfflinePanel>());
-            panel = StartTwoDaysLater();
+            panel = StartDaysLater();
             coin = Player.Coin;
             Game.Click(Btn(panel, "m_BtnClose"));
             Game.Run(0.5f);
@@ -239,7 +246,7 @@ namespace SydaTia.Tests
         [Fact]
         public void OfflineTripleCostsTenDiamonds_NothingWithoutThem()
         {
-            var panel = StartTwoDaysLater();
+            var panel = StartDaysLater();
             var coin = Player.Coin;
             Player.AddDiamond(9);
             Game.Click(Btn(panel, "m_BtnTriple"));
