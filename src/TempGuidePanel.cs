@@ -52,6 +52,7 @@ namespace SydaTia.Game
         {
             base.BeforDestroy();
             m_BtnCloseMask.onClick.RemoveAllListeners();
+            EasyTouch.On_TouchStart -= OnTouchStart;
         }
 
         protected override void OnPanelHideBegin()
