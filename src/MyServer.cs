@@ -23,6 +23,13 @@ namespace SydaTia.Game
             StartServer();
         }
 
+        private void OnDestroy()
+        {
+            //Closes the server, which frees its port
+            if (socket != null)
+                socket.Close();
+        }
+
         /// <summary>
         /// 启动服务端
         /// </summary>
@@ -49,7 +56,16 @@ namespace SydaTia.Game
         private void ServerAccept(IAsyncResult ar)
         {
             this.socket = ar.AsyncState as Socket;
-            Socket client = this.socket.EndAccept(ar);
+            Socket client;
+            try
+            {
+                client = this.socket.EndAccept(ar);
+            }
+            catch (SocketException e) when (e.SocketErrorCode == SocketError.OperationAborted)
+            {
+                //The server was closed (OnDestroy): accept no more
+                return;
+            }
 
             client.BeginReceive(buffer, 0, buffer.Length, SocketFlags.None, new AsyncCallback(ServerRecive), client);
 
@@ -62,8 +78,8 @@ namespace SydaTia.Game
         /// <param name="ar"></param>
         private void ServerRecive(IAsyncResult ar)
         {
-            this.socket = ar.AsyncState as Socket;
-            int length = this.socket.EndReceive(ar);
+            Socket client = ar.AsyncState as Socket;
+            int length = client.EndReceive(ar);
             if (length == 0)
                 return;
 
@@ -77,32 +93,33 @@ namespace SydaTia.Game
             short msgType = Int16.Parse(str.Substring(0, 4));
 
             string msg = str.Substring(4);
-            HandleMsg((ClientMsgType)msgType, msg);
+            HandleMsg(client, (ClientMsgType)msgType, msg);
 
             Debug.LogError("ID:" + msgType + "MSG"+ msg);
             Debug.LogError("Send:" + str);
 
             //继续接收客户端消息
-            this.socket.BeginReceive(buffer, 0, buffer.Length, SocketFlags.None, new AsyncCallback(ServerRecive), this.socket);
+            client.BeginReceive(buffer, 0, buffer.Length, SocketFlags.None, new AsyncCallback(ServerRecive), client);
         }
 
         /// <summary>
         /// 向客户端发送信息
         /// </summary>
+        /// <param name="client">the client's own socket, as HandleMsg gets it</param>
         /// <param name="msg"></param>
-        void SendMessageToClient(string msg)
+        void SendMessageToClient(Socket client, string msg)
         {
             byte[] bytes = Encoding.Default.GetBytes(msg);
 
-            this.socket.Send(bytes);
+            client.Send(bytes);
         }
 
-        void SendMessageToClient(ServerMsgType type, string msg)
+        void SendMessageToClient(Socket client, ServerMsgType type, string msg)
         {
-            SendMessageToClient(string.Format("{0}{1}", type, msg));
+            SendMessageToClient(client, string.Format("{0}{1}", type, msg));
         }
 
-        void HandleMsg(ClientMsgType type,string msg)
+        void HandleMsg(Socket client, ClientMsgType type,string msg)
         {
         }
     }

@@ -35,26 +35,77 @@ namespace SydaTia.Tests
             return BitConverter.GetBytes((short)(body.Length + 4)).Concat(BitConverter.GetBytes(cmd)).Concat(body).ToArray();
         }
 
+        /// <summary>A MyServer on its port, destroyed at the end.</summary>
+        static void WithServer(Action use)
+        {
+            var server = new GameObject("Server");
+            server.AddComponent<MyServer>();
+            Engine.Step(0.02f);
+            try { use(); }
+            finally { UnityEngine.Object.Destroy(server); Engine.Step(0.02f); }
+        }
+
+        static TcpClient Connect()
+        {
+            var c = new TcpClient();
+            c.Connect(IPAddress.Loopback, 23456);
+            return c;
+        }
+
         [Fact]
         public void J19_ServerReadsTypeAndMessageAndGoesOnReceiving()
         {
-            new GameObject("Server").AddComponent<MyServer>();
-            Engine.Step(0.02f);
-            using (var c = new TcpClient())
+            WithServer(() =>
             {
-                c.Connect(IPAddress.Loopback, 23456);
-                var s = c.GetStream();
-                s.Write(Encoding.ASCII.GetBytes("0001hello"));
-                Assert.True(Until(() => Count("ID:1MSGhello") == 1));
-                s.Write(Encoding.ASCII.GetBytes("0002again"));
-                Assert.True(Until(() => Count("ID:2MSGagain") == 1));
-            }
-            using (var c = new TcpClient())
+                using (var c = Connect())
+                {
+                    var s = c.GetStream();
+                    s.Write(Encoding.ASCII.GetBytes("0001hello"));
+                    Assert.True(Until(() => Count("ID:1MSGhello") == 1));
+                    s.Write(Encoding.ASCII.GetBytes("0002again"));
+                    Assert.True(Until(() => Count("ID:2MSGagain") == 1));
+                }
+                using (var c = Connect())
+                {
+                    c.GetStream().Write(Encoding.ASCII.GetBytes("0003next"));
+                    Assert.True(Until(() => Count("ID:3MSGnext") == 1));
+                }
+            });
+        }
+
+        [Fact]
+        public void ServerGoesOnReceivingFromTwoClientsWhenOnesMessageComesWhileTheOthersIsHandled()
+        {
+            // Holds the handling of message 1 until message 2 has been handled.
+            Application.LogCallback hold = (text, stack, type) => { if (text.StartsWith("ID:1")) Until(() => Count("ID:2") == 1); };
+            WithServer(() =>
             {
-                c.Connect(IPAddress.Loopback, 23456);
-                c.GetStream().Write(Encoding.ASCII.GetBytes("0003next"));
-                Assert.True(Until(() => Count("ID:3MSGnext") == 1));
-            }
+                using (TcpClient a = Connect(), b = Connect())
+                {
+                    a.GetStream().Write(Encoding.ASCII.GetBytes("0000a"));
+                    b.GetStream().Write(Encoding.ASCII.GetBytes("0000b"));
+                    Assert.True(Until(() => Count("ID:0") == 2));
+                    Application.logMessageReceived += hold;
+                    try
+                    {
+                        a.GetStream().Write(Encoding.ASCII.GetBytes("0001one"));
+                        Assert.True(Until(() => Count("ID:1") == 1));
+                        b.GetStream().Write(Encoding.ASCII.GetBytes("0002two"));
+                        Assert.True(Until(() => Count("Send:0001one") == 1));
+                    }
+                    finally { Application.logMessageReceived -= hold; }
+                    a.GetStream().Write(Encoding.ASCII.GetBytes("0003three"));
+                    b.GetStream().Write(Encoding.ASCII.GetBytes("0004four"));
+                    Assert.True(Until(() => Count("ID:3MSGthree") == 1 && Count("ID:4MSGfour") == 1));
+                }
+            });
+        }
+
+        [Fact]
+        public void ServerFreesItsPortWhenDestroyed()
+        {
+            WithServer(() => { });
+            Assert.Throws<SocketException>(() => Connect());
         }
 
         /// <summary>A MyClient connected to a listener of ours on a free loopback port.</summary>
