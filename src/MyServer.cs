@@ -79,9 +79,14 @@ namespace SydaTia.Game
         private void ServerRecive(IAsyncResult ar)
         {
             Socket client = ar.AsyncState as Socket;
-            int length = client.EndReceive(ar);
+            SocketError error;
+            int length = client.EndReceive(ar, out error);
             if (length == 0)
+            {
+                //The client has gone, or its connection has failed: close its socket
+                client.Close();
                 return;
+            }
 
             string str = "";
             if (length > 0)
@@ -89,14 +94,16 @@ namespace SydaTia.Game
                 str = Encoding.UTF8.GetString(buffer, 0, length);
             }
 
-            //取得消息类型
-            short msgType = Int16.Parse(str.Substring(0, 4));
+            //取得消息类型; a message too short to hold it, or with no number there, is passed over
+            short msgType;
+            if (str.Length >= 4 && Int16.TryParse(str.Substring(0, 4), out msgType))
+            {
+                string msg = str.Substring(4);
+                HandleMsg(client, (ClientMsgType)msgType, msg);
 
-            string msg = str.Substring(4);
-            HandleMsg(client, (ClientMsgType)msgType, msg);
-
-            Debug.LogError("ID:" + msgType + "MSG"+ msg);
-            Debug.LogError("Send:" + str);
+                Debug.LogError("ID:" + msgType + "MSG"+ msg);
+                Debug.LogError("Send:" + str);
+            }
 
             //继续接收客户端消息
             client.BeginReceive(buffer, 0, buffer.Length, SocketFlags.None, new AsyncCallback(ServerRecive), client);

@@ -102,6 +102,22 @@ namespace SydaTia.Tests
         }
 
         [Fact]
+        public void ServerPassesOverAMessageTooShortForItsTypeAndClosesAClientThatHasFinished()
+        {
+            WithServer(() =>
+            {
+                using (var c = Connect())
+                {
+                    var s = c.GetStream();
+                    s.Write(Encoding.ASCII.GetBytes("12"));
+                    c.Client.Shutdown(SocketShutdown.Send);
+                    s.ReadTimeout = 5000;
+                    Assert.Equal(0, s.Read(new byte[1], 0, 1));
+                }
+            });
+        }
+
+        [Fact]
         public void ServerFreesItsPortWhenDestroyed()
         {
             WithServer(() => { });
