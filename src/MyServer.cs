@@ -67,7 +67,9 @@ namespace SydaTia.Game
                 return;
             }
 
-            client.BeginReceive(buffer, 0, buffer.Length, SocketFlags.None, new AsyncCallback(ServerRecive), client);
+            //Each client reads into a buffer of its own, of the size set in Start
+            byte[] data = new byte[buffer.Length];
+            client.BeginReceive(data, 0, data.Length, SocketFlags.None, r => ServerRecive(r, data), client);
 
             ((Socket)ar.AsyncState).BeginAccept(new AsyncCallback(ServerAccept), ar.AsyncState);
         }
@@ -76,7 +78,8 @@ namespace SydaTia.Game
         /// 接收客户端消息回调
         /// </summary>
         /// <param name="ar"></param>
-        private void ServerRecive(IAsyncResult ar)
+        /// <param name="buffer">the client's own buffer</param>
+        private void ServerRecive(IAsyncResult ar, byte[] buffer)
         {
             Socket client = ar.AsyncState as Socket;
             SocketError error;
@@ -106,7 +109,7 @@ namespace SydaTia.Game
             }
 
             //继续接收客户端消息
-            client.BeginReceive(buffer, 0, buffer.Length, SocketFlags.None, new AsyncCallback(ServerRecive), client);
+            client.BeginReceive(buffer, 0, buffer.Length, SocketFlags.None, r => ServerRecive(r, buffer), client);
         }
 
         /// <summary>
