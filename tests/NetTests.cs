@@ -188,6 +188,42 @@ namespace SydaTia.Tests
             });
         }
 
+        /// <summary>A MyClient connecting to a listener of ours whose one-place queue is taken: the kernel drops
+        /// the connect and sends it again a second later, until the queued connection is accepted.</summary>
+        void WithWaitingConnect(Action<MyClient, TcpListener> use)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start(0);
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            var client = new MyClient { socketClientState = netState.ToConnect };
+            try
+            {
+                using (new TcpClient("127.0.0.1", port)) { client.Init("127.0.0.1", port); use(client, listener); }
+            }
+            finally
+            {
+                client.socketClientState = netState.ToDisconnect;
+                Until(() => client.socketClientState == netState.DisConnected);
+                client.OnDestory();
+                listener.Stop();
+            }
+        }
+
+        [Fact]
+        public void ClientWhoseConnectTakesLongConnectsOnce()
+        {
+            WithWaitingConnect((client, listener) =>
+            {
+                Thread.Sleep(200);
+                listener.AcceptTcpClient().Dispose();
+                int connections = 0;
+                for (var sw = Stopwatch.StartNew(); sw.ElapsedMilliseconds < 1500; Thread.Sleep(10))
+                    if (listener.Pending()) { listener.AcceptTcpClient().Dispose(); connections++; }
+                Assert.Equal(1, connections);
+                Assert.Equal(netState.Connected, client.socketClientState);
+            });
+        }
+
         public class Msg
         {
             public string text;
