@@ -93,7 +93,7 @@ namespace SydaTia.Game
             socketClientState = netState.None;
             try
             {
-                client.BeginConnect(host, port, OnConnect, null);
+                client.BeginConnect(host, port, OnConnect, client);
             }
             catch (Exception e)
             {
@@ -104,7 +104,19 @@ namespace SydaTia.Game
 
         void OnConnect(IAsyncResult asr)
         {
-            if (client.Connected)
+            TcpClient tcp = (TcpClient)asr.AsyncState;
+            try
+            {
+                tcp.EndConnect(asr);
+            }
+            catch (Exception)
+            {
+                //The connect failed, or its client was closed meanwhile
+            }
+            //A client closed or replaced meanwhile leaves the state to the one that follows it
+            if (tcp != client)
+                return;
+            if (tcp.Connected)
             {
                 socketClientState = netState.Connected;
             }

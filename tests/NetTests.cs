@@ -224,6 +224,20 @@ namespace SydaTia.Tests
             });
         }
 
+        [Fact]
+        public void ClientClosedWhileItsConnectWaitsStaysDisconnected()
+        {
+            WithWaitingConnect((client, listener) =>
+            {
+                Assert.True(Until(() => client.socketClientState == netState.None));
+                client.socketClientState = netState.ToDisconnect;
+                Assert.True(Until(() => client.socketClientState == netState.DisConnected));
+                listener.AcceptTcpClient().Dispose();
+                Thread.Sleep(1500);
+                Assert.Equal(netState.DisConnected, client.socketClientState);
+            });
+        }
+
         public class Msg
         {
             public string text;
