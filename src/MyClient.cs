@@ -85,7 +85,7 @@ namespace SydaTia.Game
 
         void ConnectServer(string host, int port)
         {
-            client = null;
+            Close();
             client = new TcpClient();
             client.SendTimeout = 1000;
             client.ReceiveTimeout = 1000;
@@ -275,10 +275,8 @@ namespace SydaTia.Game
         {
             if (client != null)
             {
-                if (client.Connected)
-                {
-                    client.Close();
-                }                    
+                //Also closes a client whose connect failed or is still under way
+                client.Close();
                 client = null;
             }
             loggedIn = false;
