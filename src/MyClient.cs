@@ -126,7 +126,7 @@ namespace SydaTia.Game
             }            
         }
 
-        void WriteMessage(byte[] message)
+        bool WriteMessage(byte[] message)
         {
             MemoryStream ms = null;
             using (ms = new MemoryStream())
@@ -141,8 +141,11 @@ namespace SydaTia.Game
                     NetworkStream stream = client.GetStream();
                     byte[] payload = ms.ToArray();
                     stream.Write(payload, 0, payload.Length);//Write byte[] to the server  
+                    return true;
                 }
             }
+            //Not connected: nothing was sent
+            return false;
         }
 
         void ReadMessage()
@@ -266,9 +269,9 @@ namespace SydaTia.Game
             Debug.Log("OnReceivedMessage:"+cmdId);
         }
 
-        void SessionSend(byte[] bytes)
+        bool SessionSend(byte[] bytes)
         {
-            WriteMessage(bytes);
+            return WriteMessage(bytes);
         }
 
         public void Close()
@@ -295,7 +298,10 @@ namespace SydaTia.Game
             }            
         }
 
-        public void SendMessage(string message)
+        /// <summary>
+        /// Returns false when the message was not sent: not connected, or the write failed.
+        /// </summary>
+        public bool SendMessage(string message)
         {
             try
             {
@@ -309,9 +315,11 @@ namespace SydaTia.Game
 
                 clientStream.Write(buffer, 0, buffer.Length);
                 clientStream.Flush();
+                return true;
             }
-            catch (Exception e)
+            catch (Exception)
             {
+                return false;
             }
         }
 

@@ -163,6 +163,12 @@ namespace SydaTia.Tests
         }
 
         [Fact]
+        public void ClientNotConnectedFailsToSend()
+        {
+            Assert.False(new MyClient().SendMessage("0001hi"));
+        }
+
+        [Fact]
         public void PacksSplitAcrossReadsArriveWholeAndAPackShorterThanItsHeaderIsDropped()
         {
             WithClient((client, peer) =>
