@@ -150,11 +150,11 @@ namespace SydaTia.Game
 
         void ReadMessage()
         {
-            if (!client.GetStream().DataAvailable)
-                return;
-            int bytesRead = 0;
             try
             {
+                if (!client.GetStream().DataAvailable)
+                    return;
+                int bytesRead = 0;
                 lock (client.GetStream())
                 {
                     bytesRead = client.GetStream().Read(byteBuffer, 0, MAX_READ);
@@ -167,7 +167,9 @@ namespace SydaTia.Game
             }
             catch (Exception e)
             {
-                //client closed
+                //client closed, or a pack could not be read: say so, and let the loop close this side
+                Debug.LogException(e);
+                socketClientState = netState.ToDisconnect;
             }
         }
 

@@ -169,6 +169,17 @@ namespace SydaTia.Tests
         }
 
         [Fact]
+        public void ClientWhoseServerHasGoneFailsToSendAndDisconnects()
+        {
+            WithClient((client, peer) =>
+            {
+                peer.Close();
+                Assert.True(Until(() => !client.SendMessage("0001hi")));
+                Assert.True(Until(() => client.socketClientState == netState.DisConnected));
+            });
+        }
+
+        [Fact]
         public void PacksSplitAcrossReadsArriveWholeAndAPackShorterThanItsHeaderIsDropped()
         {
             WithClient((client, peer) =>
