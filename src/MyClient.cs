@@ -297,6 +297,8 @@ namespace SydaTia.Game
             if(thread != null)
             {
                 thread = null;
+                //Closes the connection and the streams that Init opened
+                OnRemove();
             }            
         }
 
