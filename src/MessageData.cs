@@ -98,9 +98,12 @@ namespace SydaTia.Game
         public void ExecSuccess(object obj = null)
         {
             CallBackInfo info;
-            for (int i = 0; i < callbackInfos.Count; i++)
+            // Runs the handlers registered when it was called, from a copy, so that one that
+            // unregisters itself does not shift the next out of the loop.
+            CallBackInfo[] infos = callbackInfos.ToArray();
+            for (int i = 0; i < infos.Length; i++)
             {
-                info = callbackInfos[i];
+                info = infos[i];
                 if (info.successDel != null)
                 {
                     info.ExecSuccess(obj);
@@ -111,9 +114,12 @@ namespace SydaTia.Game
         public void ExecError(object obj = null)
         {
             CallBackInfo info;
-            for (int i = 0; i < callbackInfos.Count; i++)
+            // Runs the handlers registered when it was called, from a copy, so that one that
+            // unregisters itself does not shift the next out of the loop.
+            CallBackInfo[] infos = callbackInfos.ToArray();
+            for (int i = 0; i < infos.Length; i++)
             {
-                info = callbackInfos[i];
+                info = infos[i];
                 if (info.errorDel != null)
                 {
                     info.ExecError(obj);
