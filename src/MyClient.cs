@@ -152,12 +152,19 @@ namespace SydaTia.Game
         {
             try
             {
-                if (!client.GetStream().DataAvailable)
+                //Data, or the end of the connection (closed or reset), is waiting
+                if (!client.Client.Poll(0, SelectMode.SelectRead))
                     return;
                 int bytesRead = 0;
                 lock (client.GetStream())
                 {
                     bytesRead = client.GetStream().Read(byteBuffer, 0, MAX_READ);
+                }
+                if (bytesRead == 0)
+                {
+                    //The server has closed the connection
+                    socketClientState = netState.ToDisconnect;
+                    return;
                 }
                 string message = Encoding.Default.GetString(byteBuffer);
                 Debug.LogError("ReadMessage:"+ message);

@@ -180,6 +180,22 @@ namespace SydaTia.Tests
         }
 
         [Fact]
+        public void ClientDisconnectsWhenItsServerResetsOrClosesTheConnection()
+        {
+            WithClient((client, peer) =>
+            {
+                peer.Socket.LingerState = new LingerOption(true, 0);
+                peer.Close();
+                Assert.True(Until(() => client.socketClientState == netState.DisConnected));
+            });
+            WithClient((client, peer) =>
+            {
+                peer.Close();
+                Assert.True(Until(() => client.socketClientState == netState.DisConnected));
+            });
+        }
+
+        [Fact]
         public void PacksSplitAcrossReadsArriveWholeAndAPackShorterThanItsHeaderIsDropped()
         {
             WithClient((client, peer) =>
@@ -233,11 +249,12 @@ namespace SydaTia.Tests
             {
                 Thread.Sleep(200);
                 listener.AcceptTcpClient().Dispose();
-                int connections = 0;
+                var connections = new List<TcpClient>();
                 for (var sw = Stopwatch.StartNew(); sw.ElapsedMilliseconds < 1500; Thread.Sleep(10))
-                    if (listener.Pending()) { listener.AcceptTcpClient().Dispose(); connections++; }
-                Assert.Equal(1, connections);
+                    if (listener.Pending()) connections.Add(listener.AcceptTcpClient());
+                Assert.Single(connections);
                 Assert.Equal(netState.Connected, client.socketClientState);
+                connections[0].Dispose();
             });
         }
 
