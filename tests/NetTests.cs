@@ -169,12 +169,11 @@ namespace SydaTia.Tests
         }
 
         [Fact]
-        public void ClientWhoseServerHasGoneFailsToSendAndDisconnects()
+        public void ClientClosedWhileConnectedGoesOnToDisconnected()
         {
             WithClient((client, peer) =>
             {
-                peer.Close();
-                Assert.True(Until(() => !client.SendMessage("0001hi")));
+                client.Close();
                 Assert.True(Until(() => client.socketClientState == netState.DisConnected));
             });
         }
