@@ -113,7 +113,7 @@ namespace SydaTia.Game
             {
                 //The connect failed, or its client was closed meanwhile
             }
-            //A client closed or replaced meanwhile leaves the state to the one that follows it
+            //The connect of a client closed or replaced meanwhile leaves the state as it is
             if (tcp != client)
                 return;
             if (tcp.Connected)
