@@ -61,7 +61,7 @@ namespace SydaTia.Game
             {
                 client = this.socket.EndAccept(ar);
             }
-            catch (SocketException e) when (e.SocketErrorCode == SocketError.OperationAborted)
+            catch (Exception e) when (e is ObjectDisposedException || (e as SocketException)?.SocketErrorCode == SocketError.OperationAborted)
             {
                 //The server was closed (OnDestroy): accept no more
                 return;
@@ -71,7 +71,14 @@ namespace SydaTia.Game
             byte[] data = new byte[buffer.Length];
             client.BeginReceive(data, 0, data.Length, SocketFlags.None, r => ServerRecive(r, data), client);
 
-            ((Socket)ar.AsyncState).BeginAccept(new AsyncCallback(ServerAccept), ar.AsyncState);
+            try
+            {
+                ((Socket)ar.AsyncState).BeginAccept(new AsyncCallback(ServerAccept), ar.AsyncState);
+            }
+            catch (ObjectDisposedException)
+            {
+                //The server was closed (OnDestroy) while this client was being taken in
+            }
         }
 
         /// <summary>
