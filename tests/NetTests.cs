@@ -246,13 +246,18 @@ namespace SydaTia.Tests
         {
             WithWaitingConnect((client, listener) =>
             {
+                var sw = Stopwatch.StartNew();
                 Thread.Sleep(200);
                 listener.AcceptTcpClient().Dispose();
+                // Takes every connection that comes, until the client is connected and 1.5 s have passed
+                // (a connect dropped within the first 200 ms is sent again by then).
                 var connections = new List<TcpClient>();
-                for (var sw = Stopwatch.StartNew(); sw.ElapsedMilliseconds < 1500; Thread.Sleep(10))
+                Assert.True(Until(() =>
+                {
                     if (listener.Pending()) connections.Add(listener.AcceptTcpClient());
+                    return client.socketClientState == netState.Connected && sw.ElapsedMilliseconds > 1500;
+                }));
                 Assert.Single(connections);
-                Assert.Equal(netState.Connected, client.socketClientState);
                 connections[0].Dispose();
             });
         }
