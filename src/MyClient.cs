@@ -85,7 +85,7 @@ namespace SydaTia.Game
 
         void ConnectServer(string host, int port)
         {
-            client = null;
+            Close();
             client = new TcpClient();
             client.SendTimeout = 1000;
             client.ReceiveTimeout = 1000;
@@ -93,7 +93,7 @@ namespace SydaTia.Game
             socketClientState = netState.None;
             try
             {
-                client.BeginConnect(host, port, OnConnect, null);
+                client.BeginConnect(host, port, OnConnect, client);
             }
             catch (Exception e)
             {
@@ -104,7 +104,19 @@ namespace SydaTia.Game
 
         void OnConnect(IAsyncResult asr)
         {
-            if (client.Connected)
+            TcpClient tcp = (TcpClient)asr.AsyncState;
+            try
+            {
+                tcp.EndConnect(asr);
+            }
+            catch (Exception)
+            {
+                //The connect failed, or its client was closed meanwhile
+            }
+            //The connect of a client closed or replaced meanwhile leaves the state as it is
+            if (tcp != client)
+                return;
+            if (tcp.Connected)
             {
                 socketClientState = netState.Connected;
             }
@@ -114,7 +126,7 @@ namespace SydaTia.Game
             }            
         }
 
-        void WriteMessage(byte[] message)
+        bool WriteMessage(byte[] message)
         {
             MemoryStream ms = null;
             using (ms = new MemoryStream())
@@ -129,20 +141,30 @@ namespace SydaTia.Game
                     NetworkStream stream = client.GetStream();
                     byte[] payload = ms.ToArray();
                     stream.Write(payload, 0, payload.Length);//Write byte[] to the server  
+                    return true;
                 }
             }
+            //Not connected: nothing was sent
+            return false;
         }
 
         void ReadMessage()
         {
-            if (!client.GetStream().DataAvailable)
-                return;
-            int bytesRead = 0;
             try
             {
+                //Data, or the end of the connection (closed or reset), is waiting
+                if (!client.Client.Poll(0, SelectMode.SelectRead))
+                    return;
+                int bytesRead = 0;
                 lock (client.GetStream())
                 {
                     bytesRead = client.GetStream().Read(byteBuffer, 0, MAX_READ);
+                }
+                if (bytesRead == 0)
+                {
+                    //The server has closed the connection
+                    socketClientState = netState.ToDisconnect;
+                    return;
                 }
                 string message = Encoding.Default.GetString(byteBuffer);
                 Debug.LogError("ReadMessage:"+ message);
@@ -152,7 +174,9 @@ namespace SydaTia.Game
             }
             catch (Exception e)
             {
-                //client closed
+                //client closed, or a pack could not be read: say so, and let the loop close this side
+                Debug.LogException(e);
+                socketClientState = netState.ToDisconnect;
             }
         }
 
@@ -254,19 +278,17 @@ namespace SydaTia.Game
             Debug.Log("OnReceivedMessage:"+cmdId);
         }
 
-        void SessionSend(byte[] bytes)
+        bool SessionSend(byte[] bytes)
         {
-            WriteMessage(bytes);
+            return WriteMessage(bytes);
         }
 
         public void Close()
         {
             if (client != null)
             {
-                if (client.Connected)
-                {
-                    client.Close();
-                }                    
+                //Also closes a client whose connect failed or is still under way
+                client.Close();
                 client = null;
             }
             loggedIn = false;
@@ -282,10 +304,15 @@ namespace SydaTia.Game
             if(thread != null)
             {
                 thread = null;
+                //Closes the connection and the streams that Init opened
+                OnRemove();
             }            
         }
 
-        public void SendMessage(string message)
+        /// <summary>
+        /// Returns false when the message was not sent: not connected, or the write failed.
+        /// </summary>
+        public bool SendMessage(string message)
         {
             try
             {
@@ -299,9 +326,11 @@ namespace SydaTia.Game
 
                 clientStream.Write(buffer, 0, buffer.Length);
                 clientStream.Flush();
+                return true;
             }
-            catch (Exception e)
+            catch (Exception)
             {
+                return false;
             }
         }
 

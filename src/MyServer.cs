@@ -23,6 +23,13 @@ namespace SydaTia.Game
             StartServer();
         }
 
+        private void OnDestroy()
+        {
+            //Closes the server, which frees its port
+            if (socket != null)
+                socket.Close();
+        }
+
         /// <summary>
         /// 启动服务端
         /// </summary>
@@ -49,23 +56,47 @@ namespace SydaTia.Game
         private void ServerAccept(IAsyncResult ar)
         {
             this.socket = ar.AsyncState as Socket;
-            Socket client = this.socket.EndAccept(ar);
+            Socket client;
+            try
+            {
+                client = this.socket.EndAccept(ar);
+            }
+            catch (Exception e) when (e is ObjectDisposedException || (e as SocketException)?.SocketErrorCode == SocketError.OperationAborted)
+            {
+                //The server was closed (OnDestroy): accept no more
+                return;
+            }
 
-            client.BeginReceive(buffer, 0, buffer.Length, SocketFlags.None, new AsyncCallback(ServerRecive), client);
+            //Each client reads into a buffer of its own, of the size set in Start
+            byte[] data = new byte[buffer.Length];
+            client.BeginReceive(data, 0, data.Length, SocketFlags.None, r => ServerRecive(r, data), client);
 
-            ((Socket)ar.AsyncState).BeginAccept(new AsyncCallback(ServerAccept), ar.AsyncState);
+            try
+            {
+                ((Socket)ar.AsyncState).BeginAccept(new AsyncCallback(ServerAccept), ar.AsyncState);
+            }
+            catch (ObjectDisposedException)
+            {
+                //The server was closed (OnDestroy) while this client was being taken in
+            }
         }
 
         /// <summary>
         /// 接收客户端消息回调
         /// </summary>
         /// <param name="ar"></param>
-        private void ServerRecive(IAsyncResult ar)
+        /// <param name="buffer">the client's own buffer</param>
+        private void ServerRecive(IAsyncResult ar, byte[] buffer)
         {
-            this.socket = ar.AsyncState as Socket;
-            int length = this.socket.EndReceive(ar);
+            Socket client = ar.AsyncState as Socket;
+            SocketError error;
+            int length = client.EndReceive(ar, out error);
             if (length == 0)
+            {
+                //The client has gone, or its connection has failed: close its socket
+                client.Close();
                 return;
+            }
 
             string str = "";
             if (length > 0)
@@ -73,36 +104,39 @@ namespace SydaTia.Game
                 str = Encoding.UTF8.GetString(buffer, 0, length);
             }
 
-            //取得消息类型
-            short msgType = Int16.Parse(str.Substring(0, 4));
+            //取得消息类型; a message too short to hold it, or with no number there, is passed over
+            short msgType;
+            if (str.Length >= 4 && Int16.TryParse(str.Substring(0, 4), out msgType))
+            {
+                string msg = str.Substring(4);
+                HandleMsg(client, (ClientMsgType)msgType, msg);
 
-            string msg = str.Substring(4);
-            HandleMsg((ClientMsgType)msgType, msg);
-
-            Debug.LogError("ID:" + msgType + "MSG"+ msg);
-            Debug.LogError("Send:" + str);
+                Debug.LogError("ID:" + msgType + "MSG"+ msg);
+                Debug.LogError("Send:" + str);
+            }
 
             //继续接收客户端消息
-            this.socket.BeginReceive(buffer, 0, buffer.Length, SocketFlags.None, new AsyncCallback(ServerRecive), this.socket);
+            client.BeginReceive(buffer, 0, buffer.Length, SocketFlags.None, r => ServerRecive(r, buffer), client);
         }
 
         /// <summary>
         /// 向客户端发送信息
         /// </summary>
+        /// <param name="client">the client's own socket, as HandleMsg gets it</param>
         /// <param name="msg"></param>
-        void SendMessageToClient(string msg)
+        void SendMessageToClient(Socket client, string msg)
         {
             byte[] bytes = Encoding.Default.GetBytes(msg);
 
-            this.socket.Send(bytes);
+            client.Send(bytes);
         }
 
-        void SendMessageToClient(ServerMsgType type, string msg)
+        void SendMessageToClient(Socket client, ServerMsgType type, string msg)
         {
-            SendMessageToClient(string.Format("{0}{1}", type, msg));
+            SendMessageToClient(client, string.Format("{0}{1}", type, msg));
         }
 
-        void HandleMsg(ClientMsgType type,string msg)
+        void HandleMsg(Socket client, ClientMsgType type,string msg)
         {
         }
     }

@@ -35,26 +35,93 @@ namespace SydaTia.Tests
             return BitConverter.GetBytes((short)(body.Length + 4)).Concat(BitConverter.GetBytes(cmd)).Concat(body).ToArray();
         }
 
+        /// <summary>A MyServer on its port, destroyed at the end.</summary>
+        static void WithServer(Action use)
+        {
+            var server = new GameObject("Server");
+            server.AddComponent<MyServer>();
+            Engine.Step(0.02f);
+            try { use(); }
+            finally { UnityEngine.Object.Destroy(server); Engine.Step(0.02f); }
+        }
+
+        static TcpClient Connect()
+        {
+            var c = new TcpClient();
+            c.Connect(IPAddress.Loopback, 23456);
+            return c;
+        }
+
         [Fact]
         public void J19_ServerReadsTypeAndMessageAndGoesOnReceiving()
         {
-            new GameObject("Server").AddComponent<MyServer>();
-            Engine.Step(0.02f);
-            using (var c = new TcpClient())
+            WithServer(() =>
             {
-                c.Connect(IPAddress.Loopback, 23456);
-                var s = c.GetStream();
-                s.Write(Encoding.ASCII.GetBytes("0001hello"));
-                Assert.True(Until(() => Count("ID:1MSGhello") == 1));
-                s.Write(Encoding.ASCII.GetBytes("0002again"));
-                Assert.True(Until(() => Count("ID:2MSGagain") == 1));
-            }
-            using (var c = new TcpClient())
+                using (var c = Connect())
+                {
+                    var s = c.GetStream();
+                    s.Write(Encoding.ASCII.GetBytes("0001hello"));
+                    Assert.True(Until(() => Count("ID:1MSGhello") == 1));
+                    s.Write(Encoding.ASCII.GetBytes("0002again"));
+                    Assert.True(Until(() => Count("ID:2MSGagain") == 1));
+                }
+                using (var c = Connect())
+                {
+                    c.GetStream().Write(Encoding.ASCII.GetBytes("0003next"));
+                    Assert.True(Until(() => Count("ID:3MSGnext") == 1));
+                }
+            });
+        }
+
+        [Fact]
+        public void ServerGoesOnReceivingFromTwoClientsWhenOnesMessageComesWhileTheOthersIsHandled()
+        {
+            // Holds the handling of message 1 until message 2 has been handled.
+            Application.LogCallback hold = (text, stack, type) => { if (text.StartsWith("ID:1")) Until(() => Count("ID:2") == 1); };
+            WithServer(() =>
             {
-                c.Connect(IPAddress.Loopback, 23456);
-                c.GetStream().Write(Encoding.ASCII.GetBytes("0003next"));
-                Assert.True(Until(() => Count("ID:3MSGnext") == 1));
-            }
+                using (TcpClient a = Connect(), b = Connect())
+                {
+                    a.GetStream().Write(Encoding.ASCII.GetBytes("0000a"));
+                    b.GetStream().Write(Encoding.ASCII.GetBytes("0000b"));
+                    Assert.True(Until(() => Count("ID:0") == 2));
+                    Application.logMessageReceived += hold;
+                    try
+                    {
+                        a.GetStream().Write(Encoding.ASCII.GetBytes("0001one"));
+                        Assert.True(Until(() => Count("ID:1") == 1));
+                        b.GetStream().Write(Encoding.ASCII.GetBytes("0002two"));
+                        Assert.True(Until(() => Count("Send:0001one") == 1));
+                    }
+                    finally { Application.logMessageReceived -= hold; }
+                    a.GetStream().Write(Encoding.ASCII.GetBytes("0003three"));
+                    b.GetStream().Write(Encoding.ASCII.GetBytes("0004four"));
+                    Assert.True(Until(() => Count("ID:3MSGthree") == 1 && Count("ID:4MSGfour") == 1));
+                }
+            });
+        }
+
+        [Fact]
+        public void ServerPassesOverAMessageTooShortForItsTypeAndClosesAClientThatHasFinished()
+        {
+            WithServer(() =>
+            {
+                using (var c = Connect())
+                {
+                    var s = c.GetStream();
+                    s.Write(Encoding.ASCII.GetBytes("12"));
+                    c.Client.Shutdown(SocketShutdown.Send);
+                    s.ReadTimeout = 5000;
+                    Assert.Equal(0, s.Read(new byte[1], 0, 1));
+                }
+            });
+        }
+
+        [Fact]
+        public void ServerFreesItsPortWhenDestroyed()
+        {
+            WithServer(() => { });
+            Assert.Throws<SocketException>(() => Connect());
         }
 
         /// <summary>A MyClient connected to a listener of ours on a free loopback port.</summary>
@@ -96,6 +163,38 @@ namespace SydaTia.Tests
         }
 
         [Fact]
+        public void ClientNotConnectedFailsToSend()
+        {
+            Assert.False(new MyClient().SendMessage("0001hi"));
+        }
+
+        [Fact]
+        public void ClientClosedWhileConnectedGoesOnToDisconnected()
+        {
+            WithClient((client, peer) =>
+            {
+                client.Close();
+                Assert.True(Until(() => client.socketClientState == netState.DisConnected));
+            });
+        }
+
+        [Fact]
+        public void ClientDisconnectsWhenItsServerResetsOrClosesTheConnection()
+        {
+            WithClient((client, peer) =>
+            {
+                peer.Socket.LingerState = new LingerOption(true, 0);
+                peer.Close();
+                Assert.True(Until(() => client.socketClientState == netState.DisConnected));
+            });
+            WithClient((client, peer) =>
+            {
+                peer.Close();
+                Assert.True(Until(() => client.socketClientState == netState.DisConnected));
+            });
+        }
+
+        [Fact]
         public void PacksSplitAcrossReadsArriveWholeAndAPackShorterThanItsHeaderIsDropped()
         {
             WithClient((client, peer) =>
@@ -118,6 +217,62 @@ namespace SydaTia.Tests
                 Send(Pack(16, "sixteen"));
                 Assert.Equal(new[] { "11", "12", "13", "14", "16" },
                     m_Logs.Where(l => l.StartsWith("OnReceivedMessage:")).Select(l => l.Substring(18)).ToArray());
+            });
+        }
+
+        /// <summary>A MyClient connecting to a listener of ours whose one-place queue is taken: the kernel drops
+        /// the connect and sends it again a second later, until the queued connection is accepted.</summary>
+        void WithWaitingConnect(Action<MyClient, TcpListener> use)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start(0);
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            var client = new MyClient { socketClientState = netState.ToConnect };
+            try
+            {
+                using (new TcpClient("127.0.0.1", port)) { client.Init("127.0.0.1", port); use(client, listener); }
+            }
+            finally
+            {
+                client.socketClientState = netState.ToDisconnect;
+                Until(() => client.socketClientState == netState.DisConnected);
+                client.OnDestory();
+                listener.Stop();
+            }
+        }
+
+        [Fact]
+        public void ClientWhoseConnectTakesLongConnectsOnce()
+        {
+            WithWaitingConnect((client, listener) =>
+            {
+                var sw = Stopwatch.StartNew();
+                Thread.Sleep(200);
+                listener.AcceptTcpClient().Dispose();
+                // Takes every connection that comes, until the client is connected and 1.5 s have passed
+                // (a connect dropped within the first 200 ms is sent again by then).
+                var connections = new List<TcpClient>();
+                Assert.True(Until(() =>
+                {
+                    if (listener.Pending()) connections.Add(listener.AcceptTcpClient());
+                    return client.socketClientState == netState.Connected && sw.ElapsedMilliseconds > 1500;
+                }));
+                Assert.Single(connections);
+                connections[0].Dispose();
+            });
+        }
+
+        [Fact]
+        public void ClientClosedWhileItsConnectWaitsStaysDisconnected()
+        {
+            WithWaitingConnect((client, listener) =>
+            {
+                Assert.True(Until(() => client.socketClientState == netState.None));
+                client.socketClientState = netState.ToDisconnect;
+                Assert.True(Until(() => client.socketClientState == netState.DisConnected));
+                listener.AcceptTcpClient().Dispose();
+                Thread.Sleep(1500);
+                Assert.Equal(netState.DisConnected, client.socketClientState);
             });
         }
 
