@@ -138,13 +138,7 @@ namespace SydaTia.Tests
                 Assert.True(Until(() => client.socketClientState == netState.Connected));
                 using (var peer = accept.Result) { peer.ReceiveTimeout = 5000; use(client, peer.GetStream()); }
             }
-            finally
-            {
-                client.socketClientState = netState.ToDisconnect;
-                Until(() => client.socketClientState == netState.DisConnected);
-                client.OnDestory();
-                listener.Stop();
-            }
+            finally { Stop(client, listener); }
         }
 
         [Fact]
@@ -220,6 +214,14 @@ namespace SydaTia.Tests
             });
         }
 
+        static void Stop(MyClient client, TcpListener listener)
+        {
+            client.socketClientState = netState.ToDisconnect;
+            Until(() => client.socketClientState == netState.DisConnected);
+            client.OnDestory();
+            listener.Stop();
+        }
+
         /// <summary>A MyClient connecting to a listener of ours whose one-place queue is taken: the kernel drops
         /// the connect and sends it again a second later, until the queued connection is accepted.</summary>
         void WithWaitingConnect(Action<MyClient, TcpListener> use)
@@ -232,13 +234,7 @@ namespace SydaTia.Tests
             {
                 using (new TcpClient("127.0.0.1", port)) { client.Init("127.0.0.1", port); use(client, listener); }
             }
-            finally
-            {
-                client.socketClientState = netState.ToDisconnect;
-                Until(() => client.socketClientState == netState.DisConnected);
-                client.OnDestory();
-                listener.Stop();
-            }
+            finally { Stop(client, listener); }
         }
 
         [Fact]
