@@ -126,7 +126,7 @@ namespace SydaTia.Game
             }            
         }
 
-        bool WriteMessage(byte[] message)
+        void WriteMessage(byte[] message)
         {
             MemoryStream ms = null;
             using (ms = new MemoryStream())
@@ -141,11 +141,8 @@ namespace SydaTia.Game
                     NetworkStream stream = client.GetStream();
                     byte[] payload = ms.ToArray();
                     stream.Write(payload, 0, payload.Length);//Write byte[] to the server  
-                    return true;
                 }
             }
-            //Not connected: nothing was sent
-            return false;
         }
 
         void ReadMessage()
@@ -278,9 +275,9 @@ namespace SydaTia.Game
             Debug.Log("OnReceivedMessage:"+cmdId);
         }
 
-        bool SessionSend(byte[] bytes)
+        void SessionSend(byte[] bytes)
         {
-            return WriteMessage(bytes);
+            WriteMessage(bytes);
         }
 
         public void Close()
