@@ -79,11 +79,11 @@ namespace SydaTia.Game
         {
             if (m_Always)
             {
-                TMonoSingleton<DataAnalysisMgr>.S.CustomEventLifeCircleSingle("UpgradeAlwaysAD");
+                TMonoSingleton<DataAnalysisMgr>.S.CustomEventLifeCircleSingle(Define.UPGRADE_ALWAYS_AD);
             }
             // Written on every OK, so an unticked toggle resets it to 0. Cancel and close leave it
             // unchanged.
-            PlayerPrefs.SetInt("UpgradeNoAdPopUp3365123", m_Always ? 1 : 0);
+            PlayerPrefs.SetInt(Define.UPGRADE_NO_ADPOPUP_SAVEKEY, m_Always ? 1 : 0);
             // 调用广告回调
             if (adCallback != null)
             {

@@ -13,8 +13,8 @@ public class AutoCreatePath : MonoBehaviour {
     [SerializeField]
     Color outerColor = Color.white;
 
-    float m_InterLength = 0.35f;
-    float m_OutLength = 1.5f;
+    float m_InterLength = Define.ROAD_INTER_WIDTH;
+    float m_OutLength = Define.ROAD_OUTER_WIDTH;
 
     Mesh hexMexh;
     List<Vector3> vertices;

@@ -54,13 +54,13 @@ namespace SydaTia.Game
 
         private void OnClickClose()
         {
-            AudioMgr.S.PlaySound("Effect_Click");
+            AudioMgr.S.PlaySound(Define.AUDIO_EFFECT_CLICK);
             HideSelfWithAnim();
         }
 
         private void OnClickAD()
         {
-            AudioMgr.S.PlaySound("Effect_Click");
+            AudioMgr.S.PlaySound(Define.AUDIO_EFFECT_CLICK);
             TMonoSingleton<GameplayMgr>.S.ShowRewardVideo("Boost", AdShowResultDelegate);
         }
 
@@ -78,7 +78,7 @@ namespace SydaTia.Game
 
         private void OnClickDiamond()
         {
-            AudioMgr.S.PlaySound("Effect_Click");
+            AudioMgr.S.PlaySound(Define.AUDIO_EFFECT_CLICK);
             // The boost is granted only when AddDiamond(-3) returns true.
             if (GameData.data.m_PlayerData.AddDiamond(-3))
             {

@@ -58,14 +58,14 @@ namespace SydaTia.Game
 			// The free-slot check comes first so no coins are spent when the board is full.
 			if (DataClassHandler<GameData>.data.m_MergeData.GetFirstEmptyPos() == -1)
 			{
-				TMonoSingleton<AudioMgr>.S.PlaySound("Effect_Click");
+				TMonoSingleton<AudioMgr>.S.PlaySound(Define.AUDIO_EFFECT_CLICK);
 				TSingleton<FloatMessage>.S.ShowMsg("没有空位，请先合成或回收！");
 				return;
 			}
 			if (DataClassHandler<GameData>.data.m_PlayerData.Coin >= price)
 			{
 				DataClassHandler<GameData>.data.m_PlayerData.AddCoin(-price);
-				TMonoSingleton<AudioMgr>.S.PlaySound("Effect_Buy");
+				TMonoSingleton<AudioMgr>.S.PlaySound(Define.AUDIO_BUY);
 				// A new unit and price are rolled only when OnClickBuyCube returns true.
 				if (m_Panel.OnClickBuyCube(curLevel))
 				{
@@ -73,7 +73,7 @@ namespace SydaTia.Game
 				}
 			}else
 			{
-				TMonoSingleton<AudioMgr>.S.PlaySound("Effect_Click");
+				TMonoSingleton<AudioMgr>.S.PlaySound(Define.AUDIO_EFFECT_CLICK);
 			}
 		}
 

@@ -43,13 +43,13 @@ namespace SydaTia.Game
 
         private void OnClickItem(int level)
         {
-            AudioMgr.S.PlaySound("Effect_Click");
+            AudioMgr.S.PlaySound(Define.AUDIO_EFFECT_CLICK);
             GameData.data.m_MergeData.SetCurPlayer(level);
         }
 
         private void OnClickClose()
         {
-            AudioMgr.S.PlaySound("Effect_Click");
+            AudioMgr.S.PlaySound(Define.AUDIO_EFFECT_CLICK);
             HideSelfWithAnim();
         }
     }

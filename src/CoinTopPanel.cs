@@ -59,7 +59,7 @@ namespace SydaTia.Game
             {
                 coinEffSize = m_CoinEff.maxIcon;
             }
-            AudioMgr.S.PlaySound("Effect_Sell");
+            AudioMgr.S.PlaySound(Define.AUDIO_SELL);
             m_CoinEff.BoombToCollectCurrency(coinEffSize, () =>
             {
                 // Totals update only when the icons arrive, not when the effect starts.
@@ -81,7 +81,7 @@ namespace SydaTia.Game
             {
                 coinEffSize = m_DiamondEff.maxIcon;
             }
-            AudioMgr.S.PlaySound("Effect_Sell");
+            AudioMgr.S.PlaySound(Define.AUDIO_SELL);
             m_DiamondEff.BoombToCollectCurrency(coinEffSize, () =>
             {
                 RefreshUI();

@@ -76,7 +76,7 @@ namespace SydaTia.Game
 
         private void OnClickClose()
         {
-            TMonoSingleton<AudioMgr>.S.PlaySound("Effect_Click");
+            TMonoSingleton<AudioMgr>.S.PlaySound(Define.AUDIO_EFFECT_CLICK);
             HideSelfWithAnim();
         }
 
@@ -94,7 +94,7 @@ namespace SydaTia.Game
 
         private void OnClickUpgrade()
         {
-            TMonoSingleton<AudioMgr>.S.PlaySound("Effect_Click");
+            TMonoSingleton<AudioMgr>.S.PlaySound(Define.AUDIO_EFFECT_CLICK);
             Action showVideo = () => TMonoSingleton<GameplayMgr>.S.ShowRewardVideo("CubeUpgradePanel", (success1, success2, click, desc) =>
             {
                 if (success1 && success2)
@@ -121,9 +121,9 @@ namespace SydaTia.Game
             // Tracks are cleared and slots reset after the skin change, so attachments from the
             // previous skin don't stay on screen.
             skg.AnimationState.ClearTracks();
-            skg.Skeleton.SetSkin(string.Format("Player_Cube_{0}", level));
+            skg.Skeleton.SetSkin(string.Format(Define.PLAYER_CUBE, level));
             skg.Skeleton.SetSlotsToSetupPose();
-            PlaySpinAnim(1, skg);
+            PlaySpinAnim((int) Cube_SpinAnimation.Idle, skg);
         }
         
         /// <summary>
@@ -139,15 +139,15 @@ namespace SydaTia.Game
             {
                 case 0:
                     break;
-                case 1:
+                case (int) Cube_SpinAnimation.Idle:
                     loop = true;
                     animName = "idle";
                     break;
-                case 2:
+                case (int) Cube_SpinAnimation.Merge:
                     animName = "merge";
                     time = spine.Skeleton.data.FindAnimation(animName).duration;
                     break;
-                case 3:
+                case (int) Cube_SpinAnimation.Drop:
                     animName = "drop";
                     time = spine.Skeleton.data.FindAnimation(animName).duration;
                     break;

@@ -34,25 +34,25 @@ namespace SydaTia.Game
                 5
             );
             //开箱特效
-            effect = m_ResLoader.LoadSync("OpenBoxEff") as GameObject;
+            effect = m_ResLoader.LoadSync(Define.EFF_OPENBOX) as GameObject;
             TMonoSingleton<GameObjectPoolMgr>.S.AddPool(
-                "OpenBoxEff",
+                Define.EFF_OPENBOX,
                 effect,
                 12,
                 5
             );
             //神兵之光特效
-            effect = m_ResLoader.LoadSync("TableLightEff") as GameObject;
+            effect = m_ResLoader.LoadSync(Define.EFF_TABLE_LIGHT) as GameObject;
             TMonoSingleton<GameObjectPoolMgr>.S.AddPool(
-                "TableLightEff",
+                Define.EFF_TABLE_LIGHT,
                 effect,
                 12,
                 5
             );
             //魔法尘土
-            effect = m_ResLoader.LoadSync("MagicDust") as GameObject;
+            effect = m_ResLoader.LoadSync(Define.EFF_MERGE) as GameObject;
             TMonoSingleton<GameObjectPoolMgr>.S.AddPool(
-                "MagicDust",
+                Define.EFF_MERGE,
                 effect,
                 12,
                 5

@@ -42,7 +42,7 @@ namespace SydaTia.Game
             // CoinTopPanel must be open for the diamond effect. It is closed again in OnClose.
             this.OpenDependPanel<UIID>(UIID.CoinTopPanel, 1); //相当于新开一个界面，但却不关闭自己
             EnableAllButton(true);
-            this.CallWithDelay(ShowNormalButton, 3f);
+            this.CallWithDelay(ShowNormalButton, Define.DELAY_BUTTON_SHOW);
             
             // Without args, the texts keep their old values and m_DiamondNum keeps its last value
             // (1 on the first open).
@@ -62,7 +62,7 @@ namespace SydaTia.Game
         protected override void OnPanelShowComplete()
         {
             base.OnPanelShowComplete();
-            TMonoSingleton<AudioMgr>.S.PlaySound("Effect_FirstMerge");
+            TMonoSingleton<AudioMgr>.S.PlaySound(Define.AUDIO_FIRSTMERGE);
         }
 
         protected override void OnClose()
@@ -79,19 +79,19 @@ namespace SydaTia.Game
 
         private void OnClickClose()
         {
-            TMonoSingleton<AudioMgr>.S.PlaySound("Effect_Click");
+            TMonoSingleton<AudioMgr>.S.PlaySound(Define.AUDIO_EFFECT_CLICK);
             HideSelfWithAnim();
         }
         
         private void OnClickGet()
         {
-            TMonoSingleton<AudioMgr>.S.PlaySound("Effect_Click");
+            TMonoSingleton<AudioMgr>.S.PlaySound(Define.AUDIO_EFFECT_CLICK);
             HideSelfWithAnim();
         }
 
         private void OnClickDouble()
         {
-            TMonoSingleton<AudioMgr>.S.PlaySound("Effect_Click");
+            TMonoSingleton<AudioMgr>.S.PlaySound(Define.AUDIO_EFFECT_CLICK);
             TMonoSingleton<GameplayMgr>.S.ShowRewardVideo("GetFirstMergeRewards", (showSuccess, rewardsSuccess, isClickAd, rewardsId) =>
             {
                 // If CoinTopPanel is already gone, a watched video grants nothing.
@@ -131,13 +131,13 @@ namespace SydaTia.Game
         private void LoadCubeSpine(int level, Spine.Unity.SkeletonGraphic skg)
         {
             skg.AnimationState.ClearTracks();
-            skg.Skeleton.SetSkin(string.Format("Player_Cube_{0}", level));
+            skg.Skeleton.SetSkin(string.Format(Define.PLAYER_CUBE, level));
             skg.Skeleton.SetSlotsToSetupPose();
             // PlaySpinAnim always drives m_SpineIcon, so it is started only when that skeleton was
             // loaded.
             if (skg == m_SpineIcon)
             {
-                PlaySpinAnim(1);
+                PlaySpinAnim((int) Cube_SpinAnimation.Idle);
             }
         }
         
@@ -154,15 +154,15 @@ namespace SydaTia.Game
             {
                 case 0:
                     break;
-                case 1:
+                case (int) Cube_SpinAnimation.Idle:
                     loop = true;
                     animName = "idle";
                     break;
-                case 2:
+                case (int) Cube_SpinAnimation.Merge:
                     animName = "merge";
                     time = m_SpineIcon.Skeleton.data.FindAnimation(animName).duration;
                     break;
-                case 3:
+                case (int) Cube_SpinAnimation.Drop:
                     animName = "drop";
                     time = m_SpineIcon.Skeleton.data.FindAnimation(animName).duration;
                     break;

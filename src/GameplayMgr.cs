@@ -66,7 +66,7 @@ namespace SydaTia.Game {
             TSingleton<SpriteControl>.S.Init();
 
             //默认UI按键
-            SoundButton.defaultClickSound = "Effect_Click";
+            SoundButton.defaultClickSound = Define.AUDIO_EFFECT_CLICK;
 
             CheckTimeReward();
             TMonoSingleton<LevelControl>.S.InitLevelControl();
@@ -85,7 +85,7 @@ namespace SydaTia.Game {
             }
 
             //  自建事件 - 游戏开始
-            TMonoSingleton<DataAnalysisMgr>.S.CustomEventDailySingle("StartGaming");
+            TMonoSingleton<DataAnalysisMgr>.S.CustomEventDailySingle(Define.START_GAME);
 
             m_IsInit = true;
             CheckBoost();
@@ -220,7 +220,7 @@ namespace SydaTia.Game {
         {
             if (TSingleton<AdsMgr>.S.GetAdInterface("Reward0").isAdReady)
             {
-                AdDisplayer.Builder().SetOnAdShowResultCallback(call).SetForceShow(true).SetPlacementID("Reward")
+                AdDisplayer.Builder().SetOnAdShowResultCallback(call).SetForceShow(true).SetPlacementID(Define.AD_REWARD)
             .Show(tag);
             }
             else
@@ -231,7 +231,7 @@ namespace SydaTia.Game {
         {
             if (TMonoSingleton<LevelControl>.S.m_CurrentLevelID < 3)
                 return;
-            AdDisplayer.Builder().SetForceShow(true).SetPlacementID("Inter")
+            AdDisplayer.Builder().SetForceShow(true).SetPlacementID(Define.AD_INTER)
             .Show(tag);
         }
 

@@ -43,13 +43,13 @@ namespace SydaTia.Game
 			m_BtnGet.gameObject.SetActive(false);
 			EnableButton(true);
 
-			this.CallWithDelay(() => { ShowNormalButton(); }, 3f);
+			this.CallWithDelay(() => { ShowNormalButton(); }, Define.DELAY_BUTTON_SHOW);
 		}
 
 		protected override void OnPanelShowComplete()
 		{
 			base.OnPanelShowComplete();
-			TMonoSingleton<AudioMgr>.S.PlaySound("Effect_levelUp");
+			TMonoSingleton<AudioMgr>.S.PlaySound(Define.AUDIO_LEVELUP);
 		}
 
 		protected override void OnClose()
@@ -79,7 +79,7 @@ namespace SydaTia.Game
 
 			// A table reward is listed only while the level's max_plane is below 12, and it always
 			// shows 1.
-			if (m_TableNum < 12)
+			if (m_TableNum < Define.INIT_MERGE_POS_ALL_COUNT)
 			{
 				var item1 = Instantiate<LevelRewardItem>(m_RewardItem[0]);
 				item1.SetReward(1, 1);
@@ -113,7 +113,7 @@ namespace SydaTia.Game
 			// Buttons are disabled before granting so a second tap cannot claim twice while the
 			// effects play.
 			EnableButton(false);
-			TMonoSingleton<AudioMgr>.S.PlaySound("Effect_Click");
+			TMonoSingleton<AudioMgr>.S.PlaySound(Define.AUDIO_EFFECT_CLICK);
 
 			DataClassHandler<GameData>.data.m_PlayerData.AddCoin(m_CoinNum);
 			DataClassHandler<GameData>.data.m_PlayerData.AddDiamond(m_DiamondNum);
@@ -161,7 +161,7 @@ namespace SydaTia.Game
 
 		private void OnClickDouble()
 		{
-			TMonoSingleton<AudioMgr>.S.PlaySound("Effect_Click");
+			TMonoSingleton<AudioMgr>.S.PlaySound(Define.AUDIO_EFFECT_CLICK);
 			TMonoSingleton<GameplayMgr>.S.ShowRewardVideo("GetLevelUpRewards", (success, successful, click, desc) =>
 			{
 				// Rewards are doubled only when both flags are true. On any other outcome both

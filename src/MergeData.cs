@@ -33,11 +33,11 @@ namespace SydaTia.Game
             if (lstMergeItemData == null)
             {
                 lstMergeItemData = new List<MergeItemData>();
-                for (int i = 0; i < 12; i++)
+                for (int i = 0; i < Define.INIT_MERGE_POS_ALL_COUNT; i++)
                 {
                     MergeItemData data = new MergeItemData();
                     data.id = i;
-                    data.isLock = i < 4 ? 0 : 1;
+                    data.isLock = i < Define.INIT_MERGE_POS_INIT_COUNT ? 0 : 1;
                     data.level = 0;
                     if (i < 2)
                     {

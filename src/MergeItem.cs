@@ -57,9 +57,9 @@ namespace SydaTia.Game
             SetLevel(level);
             if(buy)
             {
-                PlaySpinAnim(3, ()=>
+                PlaySpinAnim((int) Cube_SpinAnimation.Drop, ()=>
                  {
-                     PlaySpinAnim(1);
+                     PlaySpinAnim((int) Cube_SpinAnimation.Idle);
                  });
             }
             m_IsMoving = false;
@@ -122,16 +122,16 @@ namespace SydaTia.Game
                 DataClassHandler<GameData>.data.m_PlayerData.AddExp(m_Conf.merge_exp);
             }
 
-            TMonoSingleton<AudioMgr>.S.PlaySound("Effect_Merge");
+            TMonoSingleton<AudioMgr>.S.PlaySound(Define.AUDIO_MERGE);
             m_Level++;
             SetLevel(m_Level);
             if(m_Panel.GetCouldShowEff())
             {
-                TMonoSingleton<EffectControl>.S.PlaySingleEff("MagicDust", m_CubeSpine.transform.TransformPoint(new Vector3(0,50,-0.1f)), m_ItemRoot.transform, 100);
+                TMonoSingleton<EffectControl>.S.PlaySingleEff(Define.EFF_MERGE, m_CubeSpine.transform.TransformPoint(new Vector3(0,50,-0.1f)), m_ItemRoot.transform, 100);
             }
-            PlaySpinAnim(2, ()=>
+            PlaySpinAnim((int) Cube_SpinAnimation.Merge, ()=>
              {
-                 PlaySpinAnim(1);
+                 PlaySpinAnim((int) Cube_SpinAnimation.Idle);
              });
             if(DataClassHandler<GameData>.data.m_MergeData.CheckNewMaxLevel())
             {
@@ -233,7 +233,7 @@ namespace SydaTia.Game
             m_ImgTableLight.gameObject.SetActive(true);
             if(m_Panel.GetCouldShowEff())
             {
-                TMonoSingleton<EffectControl>.S.PlaySingleEff("TableLightEff", m_ImgTableLight.transform.TransformPoint(Vector3.zero), m_ImgTableLight.transform.parent, 50);
+                TMonoSingleton<EffectControl>.S.PlaySingleEff(Define.EFF_TABLE_LIGHT, m_ImgTableLight.transform.TransformPoint(Vector3.zero), m_ImgTableLight.transform.parent, 50);
             }
             this.CallWithDelay(()=>
             {
@@ -270,7 +270,7 @@ namespace SydaTia.Game
 
         private void OnClickBox()
         {
-            TMonoSingleton<AudioMgr>.S.PlaySound("Effect_OpenBox");
+            TMonoSingleton<AudioMgr>.S.PlaySound(Define.AUDIO_OpenBox);
             m_Click = true;
             m_AllowIncome = true;
             m_ImgBox.transform.DOKill();
@@ -278,7 +278,7 @@ namespace SydaTia.Game
             {
                 if(m_Panel.GetCouldShowEff())
                 {
-                    TMonoSingleton<EffectControl>.S.PlaySingleEff("OpenBoxEff", m_BoxRoot.transform.TransformPoint(new Vector3(0, -5, 0)), m_ItemRoot.transform, 100);
+                    TMonoSingleton<EffectControl>.S.PlaySingleEff(Define.EFF_OPENBOX, m_BoxRoot.transform.TransformPoint(new Vector3(0, -5, 0)), m_ItemRoot.transform, 100);
                 }
                 ShowBoxGift(false);
             });
@@ -291,14 +291,14 @@ namespace SydaTia.Game
                 m_Click = false;
                 return;
             }
-            TMonoSingleton<AudioMgr>.S.PlaySound("Effect_OpenBox");
+            TMonoSingleton<AudioMgr>.S.PlaySound(Define.AUDIO_OpenBox);
             m_AllowIncome = true;
             m_ImgBox.transform.DOKill();
             m_ImgBox.transform.DOScale(Vector3.one * 1.2f, 0.2f).OnComplete(()=>
             {
                 if(m_Panel.GetCouldShowEff())
                 {
-                    TMonoSingleton<EffectControl>.S.PlaySingleEff("OpenBoxEff", m_BoxRoot.transform.TransformPoint(new Vector3(0, -5, 0)), m_ItemRoot.transform, 100);
+                    TMonoSingleton<EffectControl>.S.PlaySingleEff(Define.EFF_OPENBOX, m_BoxRoot.transform.TransformPoint(new Vector3(0, -5, 0)), m_ItemRoot.transform, 100);
                 }
                 ShowBoxGift(false);
             });
@@ -335,9 +335,9 @@ namespace SydaTia.Game
             else
             {
                 m_CubeSpine.AnimationState.ClearTracks();
-                m_CubeSpine.Skeleton.SetSkin(string.Format("Player_Cube_{0}", level));
+                m_CubeSpine.Skeleton.SetSkin(string.Format(Define.PLAYER_CUBE, level));
                 m_CubeSpine.Skeleton.SetSlotsToSetupPose();
-                PlaySpinAnim(1);
+                PlaySpinAnim((int) Cube_SpinAnimation.Idle);
             }
         }
 
@@ -348,15 +348,15 @@ namespace SydaTia.Game
             float time = 0f;
             switch(anim)
             {
-                case 1:
+                case (int) Cube_SpinAnimation.Idle:
                     loop = true;
                     name = "idle";
                     break;
-                case 2:
+                case (int) Cube_SpinAnimation.Merge:
                     name = "merge";
                     time = m_CubeSpine.Skeleton.data.FindAnimation(name).duration;
                     break;
-                case 3:
+                case (int) Cube_SpinAnimation.Drop:
                     name = "drop";
                     time = m_CubeSpine.Skeleton.data.FindAnimation(name).duration;
                     break;

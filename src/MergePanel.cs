@@ -119,7 +119,7 @@ namespace SydaTia.Game
             this.RegisterEvent(EventID.OnBoostChange, OnBoostChange);
             this.RegisterEvent(EventID.OnBonusChange, OnBonusChange);
             this.RegisterEvent(EventID.OnCubeUpgradeSuccess, OnCubeUpgradeSuccess);
-            this.RegisterEvent(EventID.OnLevelAdd, (k, p) => { if (TDPlayerLevelTable.GetData(DataClassHandler<GameData>.data.m_PlayerData.level).max_plane < 12) UnlockNextPos(); });
+            this.RegisterEvent(EventID.OnLevelAdd, (k, p) => { if (TDPlayerLevelTable.GetData(DataClassHandler<GameData>.data.m_PlayerData.level).max_plane < Define.INIT_MERGE_POS_ALL_COUNT) UnlockNextPos(); });
             EasyTouch.On_TouchStart += On_TouchStart;
             EasyTouch.On_TouchDown += On_TouchDown;
             EasyTouch.On_TouchUp += On_TouchUp;
@@ -577,7 +577,7 @@ namespace SydaTia.Game
             else
             {
                 m_SpinePlayer.AnimationState.ClearTracks();
-                m_SpinePlayer.Skeleton.SetSkin($"Player_Cube_{level}");
+                m_SpinePlayer.Skeleton.SetSkin(string.Format(Define.PLAYER_CUBE, level));
                 m_SpinePlayer.Skeleton.SetSlotsToSetupPose();
                 //Idle动作 自身播放
                 PlaySpinAnim((int) Cube_SpinAnimation.Idle);

@@ -22,7 +22,7 @@ namespace SydaTia.Game
             m_BtnTri.onClick.AddListener(OnClickTri);
             m_BtnNext.onClick.AddListener(() =>
             {
-                TMonoSingleton<AudioMgr>.S.PlaySound("Effect_Open");
+                TMonoSingleton<AudioMgr>.S.PlaySound(Define.AUDIO_PANEL_OPEN);
                 // An interstitial is shown only when the roll is below 10. Diamonds are granted
                 // either way.
                 if (RandomHelper.Range(0, 100) < 10)
@@ -41,7 +41,7 @@ namespace SydaTia.Game
 
         public void Open()
         {
-            TMonoSingleton<AudioMgr>.S.PlaySound("Effect_LevelPass");
+            TMonoSingleton<AudioMgr>.S.PlaySound(Define.AUDIO_LEVELPASS);
             m_Panel.OpenMask();
             Show(true);
             // OverLevel runs only after the reward, so the ID here is still the cleared level.
@@ -69,7 +69,7 @@ namespace SydaTia.Game
 
         private void OnClickTri()
         {
-            TMonoSingleton<AudioMgr>.S.PlaySound("Effect_Open");
+            TMonoSingleton<AudioMgr>.S.PlaySound(Define.AUDIO_PANEL_OPEN);
             TMonoSingleton<GameplayMgr>.S.ShowRewardVideo("GamePassVideo", (suc, succ, click, desc) =>
             {
                 if (suc && succ)

@@ -78,8 +78,8 @@ namespace SydaTia.Game
         private void InitUI()
         {
             m_TxtTips.text = m_CurType == 0 ? COIN_TIPS : DIAMOND_TIPS;
-            m_ImgRewards.sprite = m_Resloader.FindSprite("CommonSpritesData",
-                m_CurType == 0 ? "sj_jinb" : "sj_zuans");
+            m_ImgRewards.sprite = m_Resloader.FindSprite(Define.COMMON_ATLAS,
+                m_CurType == 0 ? Define.COIN_REWARDS : Define.DIAMOND_REWARDS);
 
             m_ImgRewards.SetNativeSize();
             m_TxtNum.text = "+" + BigIntToShortHelper.BigToShortString(m_CurCount);

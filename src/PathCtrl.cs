@@ -32,8 +32,8 @@ namespace SydaTia.Game
         /// Road sizes: walls stand 1.5 either side of the centre line and the floor edge 0.35. Wall
         /// tops rise 0.5, and the outer underside drops 0.2.
         /// </summary>
-        private float m_OutLength = 1.5f;
-        private float m_InterLength = 0.35f;
+        private float m_OutLength = Define.ROAD_OUTER_WIDTH;
+        private float m_InterLength = Define.ROAD_INTER_WIDTH;
         private float m_InterHeight = 0.5f;
         private float m_OuterHeight = 0.2f;
         /// <summary>

@@ -216,7 +216,7 @@ namespace SydaTia.Game
 
         void Explosion()
         {
-            TMonoSingleton<AudioMgr>.S.PlaySound("Effect_End", false);
+            TMonoSingleton<AudioMgr>.S.PlaySound(Define.AUDIO_END, false);
             CustomExtensions.DoBuzz();
             m_Collider.gameObject.SetActive(false);
             m_RenderRoot.gameObject.SetActive(false);

@@ -47,7 +47,7 @@ namespace SydaTia.Game
 
         private void OnClickClose()
         {
-            AudioMgr.S.PlaySound("Effect_Click");
+            AudioMgr.S.PlaySound(Define.AUDIO_EFFECT_CLICK);
             HideSelfWithAnim();
         }
     }

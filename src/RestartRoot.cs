@@ -29,7 +29,7 @@ namespace SydaTia.Game
 			m_Panel.OpenMask();
 			Show(true);
 
-			TMonoSingleton<AudioMgr>.S.PlaySound("Effect_LevelFail");
+			TMonoSingleton<AudioMgr>.S.PlaySound(Define.AUDIO_LEVELFAIL);
 
 			// The level ID is zero-based, so ID 0 is shown as level 1.
 			m_TxtLevel.text = string.Format("第 {0} 关", TMonoSingleton<LevelControl>.S.m_CurrentLevelID + 1);

@@ -50,7 +50,7 @@ namespace SydaTia.Game
 
         private void OnClickSign()
         {
-            AudioMgr.S.PlaySound("Effect_Click");
+            AudioMgr.S.PlaySound(Define.AUDIO_EFFECT_CLICK);
             int day = SignSystem.S.weekSignState.Sign();
             if (day > 0)
             {
@@ -61,7 +61,7 @@ namespace SydaTia.Game
 
         private void OnClickClose()
         {
-            AudioMgr.S.PlaySound("Effect_Click");
+            AudioMgr.S.PlaySound(Define.AUDIO_EFFECT_CLICK);
             HideSelfWithAnim();
         }
     }

@@ -43,7 +43,7 @@ namespace SydaTia.Game
         public Sprite GetPlayerSprite(int level)
         {
             // Level 3 asks for Player_Cube_3.
-            string spriteName = string.Format("Player_Cube_{0}", level);
+            string spriteName = string.Format(Define.PLAYER_CUBE, level);
             return GetSprite("PlayerSpritesData", spriteName);
         }
 

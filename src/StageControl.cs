@@ -37,9 +37,9 @@ namespace SydaTia.Game
         {
             const int levelBase = 1000;
             int currLevelID = TMonoSingleton<LevelControl>.S.m_CurrentLevelID + 1 + levelBase;
-            if (currLevelID > 80 + levelBase)
+            if (currLevelID > Define.MAX_LEVEL + levelBase)
             {
-                currLevelID = (currLevelID - levelBase - 1) % 80 + 1;
+                currLevelID = (currLevelID - levelBase - 1) % Define.MAX_LEVEL + 1;
                 currLevelID += levelBase;
             }
 
