@@ -16,19 +16,19 @@ public class AutoCreatePath : MonoBehaviour {
     float m_InterLength = Define.ROAD_INTER_WIDTH;
     float m_OutLength = Define.ROAD_OUTER_WIDTH;
 
-    Mesh hexMexh;
+    Mesh hexMesh;
     List<Vector3> vertices;
     List<int> triangles;
     List<Color> colors;
 
     private void Start()
     {
-        GetComponent<MeshFilter>().mesh = hexMexh = new Mesh();
-        hexMexh.name = "HexMesh";
+        GetComponent<MeshFilter>().mesh = hexMesh = new Mesh();
+        hexMesh.name = "HexMesh";
         vertices = new List<Vector3>();
         triangles = new List<int>();
         colors = new List<Color>();
-        hexMexh.Clear();
+        hexMesh.Clear();
         vertices.Clear();
         triangles.Clear();
         colors.Clear();
@@ -40,7 +40,7 @@ public class AutoCreatePath : MonoBehaviour {
     public void GetWayPoints()
     {
         m_Pos = m_Path.GetSliceWayPoints();
-        hexMexh.Clear(); vertices.Clear(); triangles.Clear(); colors.Clear();
+        hexMesh.Clear(); vertices.Clear(); triangles.Clear(); colors.Clear();
         for (int i = 0; i < m_Pos.Count; i++)
         {
             if (i < m_Pos.Count - 2)
@@ -115,10 +115,10 @@ public class AutoCreatePath : MonoBehaviour {
     
     public void Triangulate()
     {
-        hexMexh.vertices = vertices.ToArray();
-        hexMexh.triangles = triangles.ToArray();
-        hexMexh.colors = colors.ToArray();
-        hexMexh.RecalculateNormals();
+        hexMesh.vertices = vertices.ToArray();
+        hexMesh.triangles = triangles.ToArray();
+        hexMesh.colors = colors.ToArray();
+        hexMesh.RecalculateNormals();
     }
     #region 辅助mesh工具
     void AddTriangle(Vector3 v1, Vector3 v2, Vector3 v3)

@@ -10,7 +10,7 @@ namespace SydaTia.Game
         /// needs at least two colours. For example, three colours at 0.75 give delta 0.5, start_idx
         /// 1 and gap 0.5.
         /// </summary>
-        public static Color CalcualteColor(Color[] colors, float precent)
+        public static Color CalculateColor(Color[] colors, float precent)
         {
             if (precent >= 1.0f)
                 return colors[colors.Length - 1];

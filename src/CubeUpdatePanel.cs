@@ -95,9 +95,9 @@ namespace SydaTia.Game
         private void OnClickUpgrade()
         {
             TMonoSingleton<AudioMgr>.S.PlaySound(Define.AUDIO_EFFECT_CLICK);
-            Action showVideo = () => TMonoSingleton<GameplayMgr>.S.ShowRewardVideo("CubeUpgradePanel", (success1, success2, click, desc) =>
+            Action showVideo = () => TMonoSingleton<GameplayMgr>.S.ShowRewardVideo("CubeUpgradePanel", (isShowSuccess, isRewardSuccess, isClickAd, rewardID) =>
             {
-                if (success1 && success2)
+                if (isShowSuccess && isRewardSuccess)
                 {
                     // Sent only when both ad flags are true. It carries the upgraded level and the
                     // original position.

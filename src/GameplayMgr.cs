@@ -187,13 +187,13 @@ namespace SydaTia.Game {
             string time = DataClassHandler<GameData>.data.lastPlayTimeString;
             if(time != "0")
             {
-                System.DateTime c1 = new System.DateTime(1970, 1, 1, 0, 0, 0, 0);
+                System.DateTime epoch = new System.DateTime(1970, 1, 1, 0, 0, 0, 0);
                 string now = GameExtensions.GetTimeStamp();
                 if (!string.IsNullOrEmpty(now))
                 {
-                    long nowTimeStam = long.Parse(now);
-                    long.TryParse(time, out nowTimeStam);
-                    DateTime dt = c1.AddMilliseconds(nowTimeStam);
+                    long lastTimeStamp = long.Parse(now);
+                    long.TryParse(time, out lastTimeStamp);
+                    DateTime dt = epoch.AddMilliseconds(lastTimeStamp);
                     int days = (int)(DateTime.Now - dt).TotalDays;
                     Log.i(days);
                     if (days >= 1)

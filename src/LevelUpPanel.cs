@@ -81,24 +81,24 @@ namespace SydaTia.Game
 			// shows 1.
 			if (m_TableNum < Define.INIT_MERGE_POS_ALL_COUNT)
 			{
-				var item1 = Instantiate<LevelRewardItem>(m_RewardItem[0]);
-				item1.SetReward(1, 1);
-				item1.transform.SetParent(m_RewardRoot);
-				item1.transform.ResetTrans();
+				var tableItem = Instantiate<LevelRewardItem>(m_RewardItem[0]);
+				tableItem.SetReward(1, 1);
+				tableItem.transform.SetParent(m_RewardRoot);
+				tableItem.transform.ResetTrans();
 			}
 			if (m_CoinNum > 0)
 			{
-				var item2 = Instantiate<LevelRewardItem>(m_RewardItem[1]);
-				item2.SetReward(1, m_CoinNum);
-				item2.transform.SetParent(m_RewardRoot);
-				item2.transform.ResetTrans();
+				var coinItem = Instantiate<LevelRewardItem>(m_RewardItem[1]);
+				coinItem.SetReward(1, m_CoinNum);
+				coinItem.transform.SetParent(m_RewardRoot);
+				coinItem.transform.ResetTrans();
 			}
 			if (m_DiamondNum > 0)
 			{
-				var item3 = Instantiate<LevelRewardItem>(m_RewardItem[2]);
-				item3.SetReward(1, m_DiamondNum);
-				item3.transform.SetParent(m_RewardRoot);
-				item3.transform.ResetTrans();
+				var diamondItem = Instantiate<LevelRewardItem>(m_RewardItem[2]);
+				diamondItem.SetReward(1, m_DiamondNum);
+				diamondItem.transform.SetParent(m_RewardRoot);
+				diamondItem.transform.ResetTrans();
 			}
 		}
 
@@ -162,11 +162,11 @@ namespace SydaTia.Game
 		private void OnClickDouble()
 		{
 			TMonoSingleton<AudioMgr>.S.PlaySound(Define.AUDIO_EFFECT_CLICK);
-			TMonoSingleton<GameplayMgr>.S.ShowRewardVideo("GetLevelUpRewards", (success, successful, click, desc) =>
+			TMonoSingleton<GameplayMgr>.S.ShowRewardVideo("GetLevelUpRewards", (isShowSuccess, isRewardSuccess, isClickAd, rewardID) =>
 			{
 				// Rewards are doubled only when both flags are true. On any other outcome both
 				// buttons stay enabled.
-				if (success && successful)
+				if (isShowSuccess && isRewardSuccess)
 				{
 					EnableButton(false);
 

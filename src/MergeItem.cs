@@ -400,7 +400,7 @@ namespace SydaTia.Game
         {
             m_CreateCall = call;
             Init(time);
-            Alloe(time);
+            Allow(time);
         }
 
         public override void Create()

@@ -70,9 +70,9 @@ namespace SydaTia.Game
         private void OnClickTri()
         {
             TMonoSingleton<AudioMgr>.S.PlaySound(Define.AUDIO_PANEL_OPEN);
-            TMonoSingleton<GameplayMgr>.S.ShowRewardVideo("GamePassVideo", (suc, succ, click, desc) =>
+            TMonoSingleton<GameplayMgr>.S.ShowRewardVideo("GamePassVideo", (isShowSuccess, isRewardSuccess, isClickAd, rewardID) =>
             {
-                if (suc && succ)
+                if (isShowSuccess && isRewardSuccess)
                 {
                     GiveDiamond(6);
                 }

@@ -51,7 +51,7 @@ namespace SydaTia.Game
         /// </summary>
         [SerializeField]
         bool buildWidthWay = false;
-        Mesh hexMexh;
+        Mesh hexMesh;
         /// <summary>
         /// These three lists grow in step. Every AddQuad needs a matching AddQuadColor, or the
         /// colour and vertex counts differ when the mesh is set.
@@ -64,8 +64,8 @@ namespace SydaTia.Game
         {
             // A MeshFilter on this object is required. The lists must exist before GetWayPoints
             // appends to them.
-            GetComponent<MeshFilter>().mesh = hexMexh = new Mesh();
-            hexMexh.name = "HexMesh";
+            GetComponent<MeshFilter>().mesh = hexMesh = new Mesh();
+            hexMesh.name = "HexMesh";
             vertices = new List<Vector3>();
             triangles = new List<int>();
             colors = new List<Color>();
@@ -84,7 +84,7 @@ namespace SydaTia.Game
 
         public void SaveMesh(int level)
         {
-            File.WriteAllText(System.IO.Path.Combine(Resources.root, "Levels", "LevelMesh_" + level + ".mesh"), MeshFile.Write(hexMexh));
+            File.WriteAllText(System.IO.Path.Combine(Resources.root, "Levels", "LevelMesh_" + level + ".mesh"), MeshFile.Write(hexMesh));
             Resources.Forget("LevelMesh_" + level);
         }
 
@@ -423,10 +423,10 @@ namespace SydaTia.Game
             // Vertices go in before triangles, since Unity rejects indices past the current vertex
             // count. Colours must match the vertex count. The default 16-bit index format allows
             // 65535 vertices, and each loop pass adds up to 40.
-            hexMexh.vertices = vertices.ToArray();
-            hexMexh.triangles = triangles.ToArray();
-            hexMexh.colors = colors.ToArray();
-            hexMexh.RecalculateNormals();
+            hexMesh.vertices = vertices.ToArray();
+            hexMesh.triangles = triangles.ToArray();
+            hexMesh.colors = colors.ToArray();
+            hexMesh.RecalculateNormals();
 
             //         v3   v4
             //       v1   v2

@@ -96,10 +96,10 @@ namespace SydaTia.Game
             MAX_SPEED = m_CubeConf.speedMax;
             START_SPEED = m_CubeConf.speed;
             m_RenderRoot.transform.RemoveAllChild();
-            GameObject sqad = Instantiate(m_Loader.LoadSync("p_Player_" + DataClassHandler<GameData>.data.m_MergeData.CurPlayerLevel) as GameObject);
-            sqad.transform.SetParent(m_RenderRoot.transform);
-            sqad.transform.ResetTrans();
-            sqad.SetAllLayer(0);
+            GameObject cube = Instantiate(m_Loader.LoadSync("p_Player_" + DataClassHandler<GameData>.data.m_MergeData.CurPlayerLevel) as GameObject);
+            cube.transform.SetParent(m_RenderRoot.transform);
+            cube.transform.ResetTrans();
+            cube.SetAllLayer(0);
             m_Renderer.Clear();
         }
 
@@ -170,8 +170,8 @@ namespace SydaTia.Game
 
         void CreateFirstSquad()
         {
-            GameObject sqadTemp = m_Loader.LoadSync("p_StartTex") as GameObject;
-            m_StartTex = Instantiate(sqadTemp);
+            GameObject prefab = m_Loader.LoadSync("p_StartTex") as GameObject;
+            m_StartTex = Instantiate(prefab);
             m_StartTex.GetComponentInChildren<SpriteRenderer>().color = m_CubeConf.color.HexToColor();
             m_StartTex.transform.SetParent(transform.parent);
             m_StartTex.transform.ResetTrans(1.2f);

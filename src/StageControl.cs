@@ -103,10 +103,10 @@ namespace SydaTia.Game
 
         }
 
-        void CreateRewardBox(Vector3 pos,Vector3 end,float dixtance)
+        void CreateRewardBox(Vector3 pos,Vector3 end,float distance)
         {
             Vector3 direction = -(pos - end).normalized;
-            Vector3 targetPos = end + direction * dixtance;
+            Vector3 targetPos = end + direction * distance;
             GameObject boxObj = GameObject.Instantiate(levelControl.Loader.LoadSync("p_Box") as GameObject);
             m_Box = boxObj.GetComponent<EndBox>();
             m_Box.Init();

@@ -32,7 +32,7 @@ namespace SydaTia.Game
             {
                 return;
             }
-            // At zero or below nothing runs until Alloe sets a positive time, so a base time of 0
+            // At zero or below nothing runs until Allow sets a positive time, so a base time of 0
             // never fires. A single Tick fires at most once however large dt is.
             if (m_CalcTimer > 0)
             {
@@ -40,7 +40,7 @@ namespace SydaTia.Game
                 if (m_CalcTimer <= 0)
                 {
                     // Re-armed before Create, so Create can override the next countdown with
-                    // Alloe.
+                    // Allow.
                     Reset();
                     Create();
                 }
@@ -58,7 +58,7 @@ namespace SydaTia.Game
             m_BaseTime = time;
         }
 
-        public void Alloe()
+        public void Allow()
         {
             m_CalcTimer = 0.1f;
         }
@@ -68,7 +68,7 @@ namespace SydaTia.Game
 
         }
 
-        public void Alloe(float time)
+        public void Allow(float time)
         {
             // Sets the countdown directly with no jitter; 0 or less stops the timer.
             m_CalcTimer = time;

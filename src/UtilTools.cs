@@ -15,7 +15,7 @@ namespace SydaTia.Game
         public static int[] GetRandomArray(int Number, int minNum, int maxNum)
         {
             int i;
-            int[] _arrary = new int[Number];
+            int[] array = new int[Number];
 
             for (i = 0; i < Number; i++)
             {
@@ -24,7 +24,7 @@ namespace SydaTia.Game
 
                 for (j = 0; j < i; j++)
                 {
-                    if (_arrary[j] == rand)
+                    if (array[j] == rand)
                     {
                         result++; //如果rnd与之前的数组数字有重复，则result加1     
                     }
@@ -32,7 +32,7 @@ namespace SydaTia.Game
 
                 if (result == 0)
                 {
-                    _arrary[i] = rand;  //如果rnd不在数组中则将该值给数组    
+                    array[i] = rand;  //如果rnd不在数组中则将该值给数组    
                 }
                 else
                 {
@@ -40,7 +40,7 @@ namespace SydaTia.Game
                     i--;         //如果rand在数组存在则将i递减1    
                 }
             }
-            return _arrary;
+            return array;
         }
 
         /// <summary>

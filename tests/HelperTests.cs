@@ -46,10 +46,10 @@ namespace SydaTia.Tests
         public void ColorGradientBlendsNeighbours()
         {
             var colors = new[] { Color.black, Color.white, Color.red };
-            var c = ColorGradientHelper.CalcualteColor(colors, 0.75f);
+            var c = ColorGradientHelper.CalculateColor(colors, 0.75f);
             Assert.Equal(1f, c.r, 3); Assert.Equal(0.5f, c.g, 3); Assert.Equal(0.5f, c.b, 3);
-            Assert.Equal(Color.black, ColorGradientHelper.CalcualteColor(colors, 0f));
-            Assert.Equal(Color.red, ColorGradientHelper.CalcualteColor(colors, 1.2f));
+            Assert.Equal(Color.black, ColorGradientHelper.CalculateColor(colors, 0f));
+            Assert.Equal(Color.red, ColorGradientHelper.CalculateColor(colors, 1.2f));
         }
 
         [Fact]
@@ -102,11 +102,11 @@ namespace SydaTia.Tests
             var later = c.at.Where(t => t > 100).ToList();
             Assert.True(later.Count >= 7);
             for (int i = 2; i < later.Count; i++) Assert.InRange(later[i] - later[i - 1], 1.89f, 2.12f);
-            c.Alloe();
+            c.Allow();
             int n = c.at.Count;
             Tick(c, 0.12f);
             Assert.Equal(n + 1, c.at.Count);
-            c.Alloe(0);
+            c.Allow(0);
             Tick(c, 10);
             Assert.Equal(n + 1, c.at.Count);
 

@@ -50,7 +50,7 @@ namespace WeSdk.Platforms.iOS
         internal static extern void WeMobHideBannerAd(IntPtr bannerAd); 
         
         [DllImport("__Internal")]
-        internal static extern void WeMobSetBannerAdPosition(IntPtr bannebannerAdrClient, int position);
+        internal static extern void WeMobSetBannerAdPosition(IntPtr bannerAd, int position);
 
         [DllImport("__Internal")]
         internal static extern void WeMobSetBannerAdPositionWithPos(IntPtr bannerAd, int x, int y);
@@ -89,7 +89,7 @@ namespace WeSdk.Platforms.iOS
         [DllImport("__Internal")]
         internal static extern void WeMobSetRewardedVideoAdCallbacks(IntPtr rewardedVideoAd, RewardedVideoClient.WeMobRewardVideoDidReceiveAdCallback adReceivedCallback, 
             RewardedVideoClient.WeMobRewardVideoDidOpenCallback didOpenCallback, RewardedVideoClient.WeMobRewardVideoWillLeaveApplicationCallback willLeaveAppCallback, 
-            RewardedVideoClient.WeMobRewardVideoDidCloseCallback didCloseCallback, RewardedVideoClient.WeMobRewardVideoDidFailToReceiveAdWithErrorCallback adFailToReeciveCallback, 
+            RewardedVideoClient.WeMobRewardVideoDidCloseCallback didCloseCallback, RewardedVideoClient.WeMobRewardVideoDidFailToReceiveAdWithErrorCallback adFailToReceiveCallback, 
             RewardedVideoClient.WeMobRewardVideoDidStartCallback didStartCallback, RewardedVideoClient.WeMobRewardVideoDidCompleteCallback didCompleteCallback, 
             RewardedVideoClient.WeMobRewardVideoDidRewardCallback didRewardCallback, RewardedVideoClient.WeMobRewardVideoDidFailedToRewardCallback didFailedToRewardCallback);
 
