@@ -23,7 +23,6 @@ namespace SydaTia.Game
 			TSingleton<EventSystem>.S.Register(EventID.OnCoinAdd, OnCheckCanBuy);
 
 			maxLevel = DataClassHandler<GameData>.data.m_MergeData.maxLevelInHistory;
-			var price1 = TDCubePriceTable.GetData(maxLevel);
 
 			m_Panel = panel;
 			m_Btn.onClick.AddListener(OnClickBuy);
@@ -89,7 +88,6 @@ namespace SydaTia.Game
 		private void OnMergeMaxLevelRefresh(int key, params object[] args)
 		{
 			maxLevel = DataClassHandler<GameData>.data.m_MergeData.maxLevelInHistory;
-			var price = TDCubePriceTable.GetData(maxLevel);
 
 			UpdateUI();
 		}

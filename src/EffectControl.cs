@@ -25,8 +25,7 @@ namespace SydaTia.Game
         private void Init()
         {
             // 击碎特效
-            GameObject effect = null;
-            effect = m_ResLoader.LoadSync("Prefab_BreakerEffect") as GameObject;
+            GameObject effect = m_ResLoader.LoadSync("Prefab_BreakerEffect") as GameObject;
             TMonoSingleton<GameObjectPoolMgr>.S.AddPool(
                 "Prefab_BreakerEffect",
                 effect,
@@ -118,9 +117,7 @@ namespace SydaTia.Game
         {
             if(!m_LstDynamicEffs.Contains(effName))
             {
-                GameObject effect = null;
-
-                effect = m_ResLoader.LoadSync(effName) as GameObject;
+                GameObject effect = m_ResLoader.LoadSync(effName) as GameObject;
 
                 TMonoSingleton<GameObjectPoolMgr>.S.AddPool(
                     effName,

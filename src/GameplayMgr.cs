@@ -51,7 +51,7 @@ namespace SydaTia.Game {
             //  单点触摸
             Input.multiTouchEnabled = false;
             m_PlayerInfoMgr = new PlayerInfoMgr();
-            m_ScreenRateOverHalfOne = (float)Screen.width / (float)Screen.height > 0.5f;
+            m_ScreenRateOverHalfOne = (float)Screen.width / Screen.height > 0.5f;
             m_Loader = ResLoader.Allocate("Game");
             m_SprHandler = new SpritesHandler();
             TSingleton<SpriteControl>.S.Init();

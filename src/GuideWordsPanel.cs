@@ -30,7 +30,7 @@ namespace SydaTia.Game
 			m_TxtTitle.text = TDLanguageTable.Get(args[1].ToString());
 			m_TxtWords.text = TDLanguageTable.Get(args[2].ToString());
 
-			m_TarPos = (Vector3)Helper.String2Vector2(args[3].ToString(), '|');
+			m_TarPos = Helper.String2Vector2(args[3].ToString(), '|');
 
 			m_BtnMask.gameObject.SetActive(true);
 

@@ -152,7 +152,7 @@ namespace SydaTia.Game
         public void Sell()
         {
             Int64 cost = Helper.String2Int64(TDCubePriceTable.GetData(m_Level).plane_price);
-            DataClassHandler<GameData>.data.m_PlayerData.AddCoin((BigInteger)cost);
+            DataClassHandler<GameData>.data.m_PlayerData.AddCoin(cost);
             m_Panel.ShowCoinAddEff(cost, m_Level);
             SetLevel(0);
         }
@@ -202,13 +202,11 @@ namespace SydaTia.Game
         {
             m_BoxRoot.gameObject.SetActive(show);
             m_AllowIncome = !show;
-            int index = 1;
-            int targetLevel = 1;
-            targetLevel = TDFreeLevelTable.GetData(DataClassHandler<GameData>.data.m_MergeData.GetMaxLevel()).free_Cube_level;
+            int targetLevel = TDFreeLevelTable.GetData(DataClassHandler<GameData>.data.m_MergeData.GetMaxLevel()).free_Cube_level;
             SetLevel(targetLevel);
             m_CubeSpine.gameObject.SetActive(!show);
             m_TxtLevel.transform.parent.gameObject.SetActive(!show);
-            index = targetLevel > 9 ? 2 : 1;
+            int index = targetLevel > 9 ? 2 : 1;
             m_ImgBox.sprite = TSingleton<SpriteControl>.S.GetBoxSprite(index);
             m_ImgBox.transform.localPosition = m_BoxOriginPos;
             m_ImgBox.transform.localScale = Vector3.one;
@@ -256,7 +254,7 @@ namespace SydaTia.Game
             }
             m_GoldAnim = GoldAnim().OnComplete( ()=> 
             {
-                DataClassHandler<GameData>.data.m_PlayerData.AddCoin((BigInteger)count);
+                DataClassHandler<GameData>.data.m_PlayerData.AddCoin(count);
             });
         }
 

@@ -358,8 +358,7 @@ namespace SydaTia.Game
 
         private void InitMerge()
         {
-            List<MergeItemData> dataTemp = new List<MergeItemData>();
-            dataTemp = m_MergeData.GetMergeData();
+            List<MergeItemData> dataTemp = m_MergeData.GetMergeData();
             for (int i = 0; i < dataTemp.Count; i++)
             {
                 if (dataTemp[i].isLock == 0)
@@ -376,8 +375,7 @@ namespace SydaTia.Game
 
         private void OnMergeTableUnlock(int key, params object[] param)
         {
-            List<MergeItemData> dataTemp = new List<MergeItemData>();
-            dataTemp = m_MergeData.GetMergeData();
+            List<MergeItemData> dataTemp = m_MergeData.GetMergeData();
             for (int i = 0; i < dataTemp.Count; i++)
             {
                 if (dataTemp[i].isLock == 0)

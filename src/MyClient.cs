@@ -128,8 +128,7 @@ namespace SydaTia.Game
 
         void WriteMessage(byte[] message)
         {
-            MemoryStream ms = null;
-            using (ms = new MemoryStream())
+            using (MemoryStream ms = new MemoryStream())
             {
                 ms.Position = 0;
                 BinaryWriter writer = new BinaryWriter(ms);

@@ -97,7 +97,6 @@ namespace SydaTia.Game
             m_EndLeft.transform.position = end1;
             m_EndRight.transform.position = end2;
 
-            float temp = Vector3.Dot(end1, secondLastNodePos);
             m_EndLeft.transform.LookAtXZ(secondLastNodePos);
             m_EndRight.transform.LookAtXZ(secondLastNodePos);
 

@@ -27,12 +27,12 @@ namespace SydaTia.Game
             }
         }
 
-        private EInt m_ItemID = (EInt)0;
+        private EInt m_ItemID = 0;
         public int itemID
         {
             get
             {
-                return (int)m_ItemID;
+                return m_ItemID;
             }
         }
 
@@ -95,7 +95,7 @@ namespace SydaTia.Game
                         m_Name = dataR.ReadString();
                         break;
                     case 2: // ItemID
-                        m_ItemID = (EInt)dataR.ReadInt();
+                        m_ItemID = dataR.ReadInt();
                         break;
                     case 3: // Discount
                         m_Discount = dataR.ReadString();

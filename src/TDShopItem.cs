@@ -9,12 +9,12 @@ namespace SydaTia.Game
     /// </summary>
     public class TDShopItem
     {
-        private EInt m_Equip_id = (EInt)0;
+        private EInt m_Equip_id = 0;
         public int equip_id
         {
             get
             {
-                return (int)m_Equip_id;
+                return m_Equip_id;
             }
         }
 
@@ -27,12 +27,12 @@ namespace SydaTia.Game
             }
         }
 
-        private EInt m_Equip_type = (EInt)0;
+        private EInt m_Equip_type = 0;
         public int equip_type
         {
             get
             {
-                return (int)m_Equip_type;
+                return m_Equip_type;
             }
         }
 
@@ -54,12 +54,12 @@ namespace SydaTia.Game
             }
         }
 
-        private EInt m_Equip_level = (EInt)0;
+        private EInt m_Equip_level = 0;
         public int equip_level
         {
             get
             {
-                return (int)m_Equip_level;
+                return m_Equip_level;
             }
         }
 
@@ -80,13 +80,13 @@ namespace SydaTia.Game
                 switch(filedIndex[filedCount])
                 {
                     case 0: // Equip_id
-                        m_Equip_id = (EInt)dataR.ReadInt();
+                        m_Equip_id = dataR.ReadInt();
                         break;
                     case 1: // Equip_name
                         m_Equip_name = dataR.ReadString();
                         break;
                     case 2: // Equip_type
-                        m_Equip_type = (EInt)dataR.ReadInt();
+                        m_Equip_type = dataR.ReadInt();
                         break;
                     case 3: // Equip_value
                         m_Equip_value = dataR.ReadString();
@@ -95,7 +95,7 @@ namespace SydaTia.Game
                         m_Equip_price = dataR.ReadString();
                         break;
                     case 5: // Equip_level
-                        m_Equip_level = (EInt)dataR.ReadInt();
+                        m_Equip_level = dataR.ReadInt();
                         break;
                 }
             }

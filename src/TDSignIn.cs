@@ -8,21 +8,21 @@ namespace SydaTia.Game
     /// </summary>
     public class TDSignIn
     {
-        private EInt m_Id = (EInt)0;
+        private EInt m_Id = 0;
         public int id
         {
             get
             {
-                return (int)m_Id;
+                return m_Id;
             }
         }
 
-        private EInt m_Reward = (EInt)0;
+        private EInt m_Reward = 0;
         public int reward
         {
             get
             {
-                return (int)m_Reward;
+                return m_Reward;
             }
         }
 
@@ -42,10 +42,10 @@ namespace SydaTia.Game
                 switch(filedIndex[filedCount])
                 {
                     case 0: // Id
-                        m_Id = (EInt)dataR.ReadInt();
+                        m_Id = dataR.ReadInt();
                         break;
                     case 1: // Reward
-                        m_Reward = (EInt)dataR.ReadInt();
+                        m_Reward = dataR.ReadInt();
                         break;
                 }
             }

@@ -9,48 +9,48 @@ namespace SydaTia.Game
     /// </summary>
     public class TDWheel
     {
-        private EInt m_Spin_id = (EInt)0;
+        private EInt m_Spin_id = 0;
         public int spin_id
         {
             get
             {
-                return (int)m_Spin_id;
+                return m_Spin_id;
             }
         }
 
-        private EInt m_Reward_type = (EInt)0;
+        private EInt m_Reward_type = 0;
         public int reward_type
         {
             get
             {
-                return (int)m_Reward_type;
+                return m_Reward_type;
             }
         }
 
-        private EInt m_Reward_num = (EInt)0;
+        private EInt m_Reward_num = 0;
         public int reward_num
         {
             get
             {
-                return (int)m_Reward_num;
+                return m_Reward_num;
             }
         }
 
-        private EInt m_Weight_normal = (EInt)0;
+        private EInt m_Weight_normal = 0;
         public int weight_normal
         {
             get
             {
-                return (int)m_Weight_normal;
+                return m_Weight_normal;
             }
         }
 
-        private EInt m_Weight_special = (EInt)0;
+        private EInt m_Weight_special = 0;
         public int weight_special
         {
             get
             {
-                return (int)m_Weight_special;
+                return m_Weight_special;
             }
         }
 
@@ -80,19 +80,19 @@ namespace SydaTia.Game
                 switch(filedIndex[filedCount])
                 {
                     case 0: // Spin_id
-                        m_Spin_id = (EInt)dataR.ReadInt();
+                        m_Spin_id = dataR.ReadInt();
                         break;
                     case 1: // Reward_type
-                        m_Reward_type = (EInt)dataR.ReadInt();
+                        m_Reward_type = dataR.ReadInt();
                         break;
                     case 2: // Reward_num
-                        m_Reward_num = (EInt)dataR.ReadInt();
+                        m_Reward_num = dataR.ReadInt();
                         break;
                     case 3: // Weight_normal
-                        m_Weight_normal = (EInt)dataR.ReadInt();
+                        m_Weight_normal = dataR.ReadInt();
                         break;
                     case 4: // Weight_special
-                        m_Weight_special = (EInt)dataR.ReadInt();
+                        m_Weight_special = dataR.ReadInt();
                         break;
                     case 5: // Txt
                         m_Txt = dataR.ReadString();

@@ -99,10 +99,9 @@ namespace SydaTia.Game
 
         public static string GetYesterdayMonthStrDay()
         {
-            string MonthStr = "";
             DateTime today = DateTime.Now.AddDays(-1);
             // The month name follows the current culture's format.
-            MonthStr = today.ToString("MMMM");
+            string MonthStr = today.ToString("MMMM");
             string suffix = today.Day / 10 == 1 ? "th" : today.Day % 10 == 1 ? "st" : today.Day % 10 == 2 ? "nd" : today.Day % 10 == 3 ? "rd" : "th";
             return $"{MonthStr} {today.Day}{suffix}";
         }
