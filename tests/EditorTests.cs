@@ -25,7 +25,7 @@ namespace SydaTia.Tests
         static Button Btn(EditorPanel panel, string name) { return Game.Field<Button>(panel, name); }
 
         [Fact]
-        public void J18_LoadBuildsTheLevelsRoadSaveWritesItAndTheRunnerShowsIt()
+        public void LoadBuildsTheLevelsRoadSaveWritesItAndTheRunnerShowsIt()
         {
             string file = System.IO.Path.Combine(Resources.root, "Levels", "LevelMesh_1001.mesh");
             var log = new List<string>();

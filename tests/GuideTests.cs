@@ -25,7 +25,7 @@ namespace SydaTia.Tests
         }
 
         [Fact]
-        public void J17_GuideTipPanelShowsOnePageATimeAndClosesAfterTheLast()
+        public void GuideTipPanelShowsOnePageATimeAndClosesAfterTheLast()
         {
             Game.Start();
             var panel = Open<GuideTipPanel>(UIID.GuideTipPanel);
@@ -39,7 +39,7 @@ namespace SydaTia.Tests
         }
 
         [Fact]
-        public void J17_GuideWordsPanelShowsLanguageKeysMovesTheFrameAndNeedsFourArgs()
+        public void GuideWordsPanelShowsLanguageKeysMovesTheFrameAndNeedsFourArgs()
         {
             Game.Start();
             var panel = Open<GuideWordsPanel>(UIID.GuideWordsPanel, "", "Watch_Ad_Title", "Watch_Ad_Des");
@@ -63,7 +63,7 @@ namespace SydaTia.Tests
         }
 
         [Fact]
-        public void J17_TempGuidePanelHandFollowsThePointsAndHidesAfterThreePasses()
+        public void TempGuidePanelHandFollowsThePointsAndHidesAfterThreePasses()
         {
             Game.Start();
             var panel = Open<TempGuidePanel>(UIID.TempGuidePanel);
@@ -77,7 +77,7 @@ namespace SydaTia.Tests
         }
 
         [Fact]
-        public void J17_TempGuidePanelHidesOnAnyTouch()
+        public void TempGuidePanelHidesOnAnyTouch()
         {
             Game.Start();
             var hand = Game.Field<Image>(Open<TempGuidePanel>(UIID.TempGuidePanel), "m_Hand").transform;
@@ -91,7 +91,7 @@ namespace SydaTia.Tests
         }
 
         [Fact]
-        public void J17_UIClipPanelPassesTargetRadiusAndOffsetToItsClipImage()
+        public void UIClipPanelPassesTargetRadiusAndOffsetToItsClipImage()
         {
             Game.Start();
             var target = Game.Find<MergePanel>().transform;
@@ -105,7 +105,7 @@ namespace SydaTia.Tests
         }
 
         [Fact]
-        public void J17_LoadingPanelFadesInOverArgsSecondsAndCloseSelfFadesOutThenCloses()
+        public void LoadingPanelFadesInOverArgsSecondsAndCloseSelfFadesOutThenCloses()
         {
             Game.Start();
             var panel = Open<LoadingPanel>(UIID.LoadingPanel, 2f);
@@ -130,7 +130,7 @@ namespace SydaTia.Tests
         }
 
         [Fact]
-        public void J17_WaittingPanelSpinnerTurnsWhileOpen()
+        public void WaittingPanelSpinnerTurnsWhileOpen()
         {
             Game.Start();
             var spinner = Game.Field<Image>(Open<WaittingPanel>(UIID.WaittingPanel), "m_ImgLoading").transform;
@@ -153,7 +153,7 @@ namespace SydaTia.Tests
         }
 
         [Fact]
-        public void J17_ScreenTouchCommandEndsOnTheNextTouchAndStopsListening()
+        public void ScreenTouchCommandEndsOnTheNextTouchAndStopsListening()
         {
             Game.Start();
             int before = TouchListeners();
@@ -167,7 +167,7 @@ namespace SydaTia.Tests
         }
 
         [Fact]
-        public void J17_FasterBoxCommandStartsAndFinishesOnlyWhenTold()
+        public void FasterBoxCommandStartsAndFinishesOnlyWhenTold()
         {
             Game.Start();
             var cmd = new FasterBoxCommand();

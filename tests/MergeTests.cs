@@ -19,7 +19,7 @@ namespace SydaTia.Tests
         static GameObject Panel(string path) { return Game.Find<MergePanel>().transform.Find(path).gameObject; }
 
         [Fact]
-        public void J3_EachCubeEarnsProfitTimesBonusTimesIncomeRateEveryCycle()
+        public void EachCubeEarnsProfitTimesBonusTimesIncomeRateEveryCycle()
         {
             Game.Start();
             Game.Run(4.2f);
@@ -34,7 +34,7 @@ namespace SydaTia.Tests
         }
 
         [Fact]
-        public void J4_BuyTakesCoinsFillsFirstFreeSlotAndCountsTheBuy()
+        public void BuyTakesCoinsFillsFirstFreeSlotAndCountsTheBuy()
         {
             Game.Start();
             Game.Click(BuyBtn);
@@ -97,7 +97,7 @@ namespace SydaTia.Tests
         }
 
         [Fact]
-        public void J5_DragMergesSwapsMovesSellsOrGoesBack()
+        public void DragMergesSwapsMovesSellsOrGoesBack()
         {
             Game.Start();
             Game.Drag(Game.Touch(0), Game.Touch(1));
@@ -150,7 +150,7 @@ namespace SydaTia.Tests
         }
 
         [Fact]
-        public void J6_GiftBoxDropsIntoFirstFreeSlotAndOpensByButtonOrItself()
+        public void GiftBoxDropsIntoFirstFreeSlotAndOpensByButtonOrItself()
         {
             Game.Start();
             Game.Run(60.5f);
@@ -174,7 +174,7 @@ namespace SydaTia.Tests
         }
 
         [Fact]
-        public void J7_LevelUpOpensSlot5AndGetGrantsTheRewards()
+        public void LevelUpOpensSlot5AndGetGrantsTheRewards()
         {
             Game.Start();
             var errors = new List<string>();

@@ -53,7 +53,7 @@ namespace SydaTia.Tests
         }
 
         [Fact]
-        public void J19_ServerReadsTypeAndMessageAndGoesOnReceiving()
+        public void ServerReadsTypeAndMessageAndGoesOnReceiving()
         {
             WithServer(() =>
             {
@@ -142,7 +142,7 @@ namespace SydaTia.Tests
         }
 
         [Fact]
-        public void J19_ClientConnectsSendsAsciiAndReadsAPack()
+        public void ClientConnectsSendsAsciiAndReadsAPack()
         {
             WithClient((client, peer) =>
             {
@@ -279,7 +279,7 @@ namespace SydaTia.Tests
         }
 
         [Fact]
-        public void J19_MessageHandlersByNumberDeserializeAsTheFirstTypeAndRunTheirCallbacks()
+        public void MessageHandlersByNumberDeserializeAsTheFirstTypeAndRunTheirCallbacks()
         {
             var data = new MessageData();
             var got = new List<string>();
@@ -336,7 +336,7 @@ namespace SydaTia.Tests
         }
 
         [Fact]
-        public void J20_EntitiesAreTickedByTheGameplayLoopAndDisposedOnUnregister()
+        public void EntitiesAreTickedByTheGameplayLoopAndDisposedOnUnregister()
         {
             Game.Start();
             var entity = new EntityBase();

@@ -27,7 +27,7 @@ namespace SydaTia.Tests
         }
 
         [Fact]
-        public void J8_FirstMergeShowsTheRewardAndDoublesDiamondsAfterTheVideo()
+        public void FirstMergeShowsTheRewardAndDoublesDiamondsAfterTheVideo()
         {
             var panel = MergeFirstCubes();
             Assert.NotNull(panel);
@@ -82,7 +82,7 @@ namespace SydaTia.Tests
         }
 
         [Fact]
-        public void J9_CubeUpgradeAfterTheVideoRaisesTheSlotAndLightsIt()
+        public void CubeUpgradeAfterTheVideoRaisesTheSlotAndLightsIt()
         {
             var panel = MergeUnderMax();
             Assert.NotNull(panel);
@@ -140,7 +140,7 @@ namespace SydaTia.Tests
         }
 
         [Fact]
-        public void J10_DiamondsBuyABoostThatDoublesIncomeAndCountsDownToTheEnd()
+        public void DiamondsBuyABoostThatDoublesIncomeAndCountsDownToTheEnd()
         {
             string save = Game.Start();
             Player.AddDiamond(6);
@@ -205,7 +205,7 @@ namespace SydaTia.Tests
         }
 
         [Fact]
-        public void J11_OfflineRewardAfterTwoDaysIsDoubledByTheVideo()
+        public void OfflineRewardAfterTwoDaysIsDoubledByTheVideo()
         {
             var panel = StartDaysLater();
             Assert.NotNull(panel);
@@ -278,7 +278,7 @@ namespace SydaTia.Tests
         }
 
         [Fact]
-        public void J16_CubeUpgradeAsksBeforeTheVideoUntilAlwaysIsTicked()
+        public void CubeUpgradeAsksBeforeTheVideoUntilAlwaysIsTicked()
         {
             var offer = MergeUnderMax();
             Game.Click(Btn(offer, "m_BtnUpgrade"));

@@ -37,7 +37,7 @@ namespace SydaTia.Tests
         }
 
         [Fact]
-        public void J12_LevelIsFailedAndRestartedThenFinishedIntoTheNext()
+        public void LevelIsFailedAndRestartedThenFinishedIntoTheNext()
         {
             string save = Game.Start();
             var merge = Game.Find<MergePanel>();

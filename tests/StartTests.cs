@@ -11,7 +11,7 @@ namespace SydaTia.Tests
     public class StartTests
     {
         [Fact]
-        public void J1_NewUserStartsOnTheMergeScreenWithTwoCubesAndEarns()
+        public void NewUserStartsOnTheMergeScreenWithTwoCubesAndEarns()
         {
             string save = Game.Start();
             Assert.True(File.Exists(System.IO.Path.Combine(save, "GameData.json")));
@@ -28,7 +28,7 @@ namespace SydaTia.Tests
         }
 
         [Fact]
-        public void J2_ASecondStartOnTheSameSaveGoesOnWithCoinsAndCubes()
+        public void ASecondStartOnTheSameSaveGoesOnWithCoinsAndCubes()
         {
             string save = Game.Start();
             Game.Run(5f);

@@ -13,7 +13,7 @@ namespace SydaTia.Tests
         static Button MergeButton(string name) { return Game.Field<Button>(Game.Find<MergePanel>(), name); }
 
         [Fact]
-        public void J13_ChoosingAnotherReachedCubeChangesTheMergeScreenAndTheNextRun()
+        public void ChoosingAnotherReachedCubeChangesTheMergeScreenAndTheNextRun()
         {
             Game.Start();
             Game.Drag(Game.Touch(0), Game.Touch(1));
@@ -36,7 +36,7 @@ namespace SydaTia.Tests
         }
 
         [Fact]
-        public void J14_InfoPanelShowsLevelAndExpFollowsAMergeAndClosesWhenALevelStarts()
+        public void InfoPanelShowsLevelAndExpFollowsAMergeAndClosesWhenALevelStarts()
         {
             Game.Start();
             Game.Click(MergeButton("m_BtnPlayer"));
@@ -50,7 +50,7 @@ namespace SydaTia.Tests
         }
 
         [Fact]
-        public void J15_ALaterStartOpensSignWhichPaysOnceAndNotAgainThatDay()
+        public void ALaterStartOpensSignWhichPaysOnceAndNotAgainThatDay()
         {
             string save = Game.Start();
             Assert.Null(UIMgr.S.FindPanel(UIID.SignPanel));
